@@ -1,0 +1,125 @@
+using UnityEngine;
+
+/// <summary>
+/// Hitscan bullet: each frame it raycasts one step ahead and jumps pSpeed units, living for at most
+/// 3 seconds.
+/// </summary>
+public class ItemBullet : MonoBehaviour
+{
+    private GameObject pRoot;
+    private float pSpeed = 6.5f;
+    private float pLifetime = 3.0f;
+
+    public string originController = "NotSet";
+
+    public void Initialize(Vector3 aSpawnPosition, Vector3 aDirection, string anOriginController)
+    {
+        pRoot = transform.gameObject;
+        // Layer 13 is set before the raycast; it is set again at 265.
+        pRoot.layer = 13;
+
+        // Spawns 1.35 steps ahead (about 8.8 units at speed 6.5), while the first hit check below
+        // starts from the muzzle, so close targets can still be hit.
+        transform.position = aSpawnPosition + aDirection * pSpeed * 1.35f;
+        transform.forward = aDirection;
+
+        ItemManager.itemRocketCount++;
+        originController = anOriginController;
+        gameObject.layer = 13;
+        transform.name = "Bullet" + ItemManager.itemRocketCount;
+
+        RaycastHit hit;
+        // Mask 3073 covers layers 0, 10 and 11; the bullet's own layer 13 is left out.
+        if (Physics.Raycast(new Ray(aSpawnPosition, transform.forward), out hit, pSpeed, 3073))
+        {
+            JetskiScript lSki = hit.collider.gameObject.GetComponent<JetskiScript>();
+
+            if (lSki != null && lSki.controller.controllerName != originController && lSki.controller.controllerState != JetskiController.ControllerState.EQUIPTANK)
+            {
+                if (!lSki.controller.isFinished && originController == GameData.playerData[0].playerControllerName && !lSki.controller.pTankEquiped && !lSki.controller.pGotHit)
+                {
+                    Scripts.medalsManager.UpdateMedal(5, 1);
+                }
+
+                lSki.controller.hitGeneric(TrackData.WeaponDamageBullet);
+
+                DestroyImmediate(gameObject);
+                // The hit is resolved while spawning, so the bullet can be gone before its first
+                // Update.
+                return;
+            }
+            else
+            {
+                // Anything else it hits, including its own owner's jetski, just removes the
+                // bullet, dealing track-object damage where there is a TrackObject.
+                TrackObject lTrackObject = hit.collider.gameObject.GetComponent<TrackObject>();
+                if (lTrackObject != null)
+                {
+                    lTrackObject.Hit(TrackData.WeaponDamageBullet);
+                }
+                DestroyImmediate(gameObject);
+            }
+            return;
+        }
+    }
+
+    void Update()
+    {
+        if (Data.pause) return;
+
+        pLifetime -= Time.deltaTime;
+
+
+        if (pLifetime < 0)
+        {
+            DestroyImmediate(gameObject);
+            return;
+        }
+
+        if (Data.pause) return;
+
+        //Raycast forward
+        RaycastHit hit;
+        if (Physics.Raycast(new Ray(transform.position, transform.forward), out hit, pSpeed, 3073))
+        {
+            JetskiScript lSki = hit.collider.gameObject.GetComponent<JetskiScript>();
+
+            if (lSki != null && lSki.controller.controllerName != originController && lSki.controller.controllerState != JetskiController.ControllerState.EQUIPTANK)
+            {
+                if (!lSki.controller.isFinished && originController == GameData.playerData[0].playerControllerName && !lSki.controller.pTankEquiped && !lSki.controller.pGotHit)
+                {
+                    Scripts.medalsManager.UpdateMedal(5, 1);
+                }
+
+                lSki.controller.hitGeneric(TrackData.WeaponDamageBullet);
+
+                DestroyImmediate(gameObject);
+                return;
+            }
+            else
+            {
+                TrackObject lTrackObject = hit.collider.gameObject.GetComponent<TrackObject>();
+                if (lTrackObject != null)
+                {
+                    lTrackObject.Hit(TrackData.WeaponDamageBullet);
+                }
+                DestroyImmediate(gameObject);
+            }
+            return;
+        }
+
+        //Movement
+        transform.position = transform.position + transform.forward * pSpeed;
+    }
+
+    void OnCollisionEnter(Collision collision)
+    {
+        // Forces removal on the next unpaused Update.
+        pLifetime = -100.0f;
+    }
+
+    void OnCollisionStay(Collision collision)
+    {
+        pLifetime = -100.0f;
+    }
+}
