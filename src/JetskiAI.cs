@@ -108,7 +108,7 @@ public class JetskiAI : JetskiController {
 	/// </summary>
     private void CalculateSpeed() {
         // The rubber-band handicap is left unchanged in this case.
-        if (controllerState != JetskiState.NORMAL || pSawEquiped || pTankEquiped) {
+        if (controllerState != ControllerState.RACING || pSawEquiped || pTankEquiped) {
             pAISpeed = 1f;
             return;
         }
@@ -157,7 +157,7 @@ public class JetskiAI : JetskiController {
 	/// Use an item in our inventory
 	/// </summary>
     private void UseItems() {
-        if (controllerState != JetskiState.NORMAL)
+        if (controllerState != ControllerState.RACING)
             return;
 		
 		if (Scripts.levelScript.levelState != LevelScript.gameState.RACE)

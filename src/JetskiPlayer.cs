@@ -260,7 +260,7 @@ public class JetskiPlayer : JetskiController
 			return;
 		}
 
-        if((controllerState != ControllerState.NORMAL) && (controllerState != ControllerState.HITTURBOPAD))
+        if((controllerState != ControllerState.RACING) && (controllerState != ControllerState.HITTURBOPAD))
             return;
 
         if(Scripts.levelScript.levelState != LevelScript.gameState.RACE)

@@ -259,9 +259,9 @@ public class JetskiScript : MonoBehaviour
         // handicaps, e.g. 57.5 + 0 + 0.
         currentSpeed = Mathf.Max(-10.0f, Mathf.Min(pMaxSpeed + controller.pRubberbandHandicap + controller.pSpeedHandicap, currentSpeed));
 
-        // The off-track cap of 20 applies only in the controller's DEFAULT state, and a TANK racer
+        // The off-track cap of 20 applies only in the controller's RACING state, and a TANK racer
         // is exempt from it.
-        if (controller.pDrivingOffTrack && controller.controllerState == JetskiController.ControllerState.DEFAULT)
+        if (controller.pDrivingOffTrack && controller.controllerState == JetskiController.ControllerState.RACING)
             if (jetskiState != JetskiState.TANK)
                 currentSpeed = Mathf.Max(-10.0f, Mathf.Min(currentSpeed, pOffTrackMaxSpeed));
 

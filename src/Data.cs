@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+using UnityEngine;
+
+/// <summary>
+/// Settings of the running game and its data: Shared (Resources/Data/Shared) and the saved
+/// globals (saveFolder/Globals.json, else the defaults in Resources/Data/Globals).
+/// </summary>
+public static class Data
+{
+	public const string globalsFileName = "Globals.json";
+
+	public static string scene = "Start";
+	public static List<BundleEntry> requiredBundles = new List<BundleEntry>();
+	public static string branding = "";
+	public static string platform = "PC";
+	public static bool pause = false;
+	public static bool pausingAllowed = true;
+	public static bool muteAllSound = false;
+	public static bool highDetails = true;
+	public static string track = "Lagoon";
+	public static string kartPlayerOne = "Mel";
+	public static string kartPlayerTwo = "Gary";
+	public static bool cheats = false;
+	public static bool ovr = false;
+
+	/// <summary>
+	/// Folder of the save file; tests and hosts point it at their own.
+	/// </summary>
+	public static string saveFolder = Application.persistentDataPath;
+
+	/// <summary>
+	/// The root of the globals last returned by GetGlobals; UserData.Save writes it.
+	/// </summary>
+	public static DicEntry globals = null;
+
+	private static DicDictionary pShared = null;
+
+	/// <summary>
+	/// Read once, on first use.
+	/// </summary>
+	public static DicDictionary Shared
+	{
+		get
+		{
+			if(pShared == null)
+			{
+				pShared = DicEntry.Parse(LoadText("Data/Shared")).d;
+			}
+			return pShared;
+		}
+	}
+
+	/// <summary>
+	/// Reads the save file where there is one, else the shipped defaults. Keys the save file
+	/// lacks (an older save) come from the defaults; an unreadable save file is ignored.
+	/// </summary>
+	public static Dictionary<string, DicEntry> GetGlobals()
+	{
+		globals = DicEntry.Parse(LoadText("Data/Globals"));
+		string pPath = Path.Combine(saveFolder, globalsFileName);
+		if(File.Exists(pPath))
+		{
+			try
+			{
+				DicEntry pSaved = DicEntry.Parse(File.ReadAllText(pPath));
+				if(pSaved.d == null)
+				{
+					throw new JsonException("not an object");
+				}
+				foreach(KeyValuePair<string, DicEntry> pPair in pSaved.d)
+				{
+					globals.d[pPair.Key] = pPair.Value;
+				}
+			}
+			catch(JsonException pException)
+			{
+				Debug.LogWarning("Data: unreadable save file " + pPath + ", using defaults: " + pException.Message);
+			}
+		}
+		return globals.d;
+	}
+
+	private static string LoadText(string aPath)
+	{
+		TextAsset pAsset = Resources.Load(aPath, typeof(TextAsset)) as TextAsset;
+		if(pAsset == null)
+		{
+			throw new FileNotFoundException("Data: missing TextAsset Resources/" + aPath);
+		}
+		return pAsset.text;
+	}
+}

@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+// Counts medal progress in GameData.medalProgression, which is saved with the globals.
+public class MedalsManager : MedalsBaseManager
+{
+	/// <summary>
+	/// Adds anAmount to the medal's entry, keyed by the medal id as a string; a missing entry starts at zero.
+	/// </summary>
+	public override void UpdateMedal(int aMedal, int anAmount)
+	{
+		string lKey = aMedal.ToString();
+		DicEntry lEntry;
+		if(!GameData.medalProgression.TryGetValue(lKey, out lEntry) || lEntry == null)
+		{
+			lEntry = new DicEntry(0);
+			GameData.medalProgression[lKey] = lEntry;
+		}
+		lEntry.kind = DicEntry.Kind.INT;
+		lEntry.i += anAmount;
+		lEntry.f = lEntry.i;
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// Scrolls the renderer's material by ScrollVector per second. TrackData adds it to "Turbo"
+/// objects with the default; JetskiController sets its own vector for the nitro effect.
+/// </summary>
+public class TextureScrollScript : MonoBehaviour {
+	
+	public Vector2 ScrollVector = new Vector2(0f, -1.0f);
+	
+	private Material pMaterial;
+	
+	void Start () {
+		// A "Turbo" object may be a bare trigger with nothing to draw.
+		if (renderer == null) {
+			enabled = false;
+			return;
+		}
+		pMaterial = renderer.material;
+	}
+	
+	void Update () {
+		pMaterial.mainTextureOffset += ScrollVector * Time.deltaTime;
+	}
+}

@@ -1,0 +1,20 @@
+using System.IO;
+
+/// <summary>
+/// Writes the player's progress to Data.saveFolder/Globals.json.
+/// </summary>
+public class UserData
+{
+	/// <summary>
+	/// Needs GameData.Init and CopyFromGlobalsToGameData first.
+	/// </summary>
+	public static void Save()
+	{
+		GameData.CopyFromGameDataToGlobals();
+		Directory.CreateDirectory(Data.saveFolder);
+		string pPath = Path.Combine(Data.saveFolder, Data.globalsFileName);
+		// Written aside first, so a failed write never leaves half a save file.
+		File.WriteAllText(pPath + ".tmp", Data.globals.ToJson());
+		File.Move(pPath + ".tmp", pPath, true);
+	}
+}

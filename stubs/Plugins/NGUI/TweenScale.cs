@@ -1,0 +1,6 @@
+// Stand-in for NGUI's TweenScale: a scale tween; plain UITweener, nothing animates.
+using UnityEngine;
+
+public class TweenScale : UITweener
+{
+}
