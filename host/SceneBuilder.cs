@@ -147,8 +147,9 @@ public static class SceneBuilder
 				Add(lItem, "Item" + j + "Amount", typeof(UILabel));
 			}
 			Add(lPlayer, "FinalLap");
-			Add(lPlayer, "Finished");
-			Add(lPlayer, "RaceOver");
+			// Hidden until the player's finish shows one of them.
+			Add(lPlayer, "Finished").SetActive(false);
+			Add(lPlayer, "RaceOver").SetActive(false);
 			GameObject lCountdown = Add(lPlayer, "Countdown");
 			foreach (string lName in new[] { "Background", "Three", "Two", "One" }) Add(lCountdown, lName);
 			Add(lCountdown, "Go", typeof(TweenScale));

@@ -55,7 +55,7 @@ public class MouseLook : MonoBehaviour
 		}
 		else if (axes == RotationAxes.MouseX) 
 		{	
-			transform.Rotate(0, 0, Input.GetAxis("Mouse X") * GameData.sensitivity);
+			transform.Rotate(0, Input.GetAxis("Mouse X") * GameData.sensitivity, 0);
 		}
 		else
 		{

@@ -18,8 +18,13 @@ public class MegaShape : MonoBehaviour
 	private Vector3[] pPoints = new Vector3[] { Vector3.zero };
 	// Cumulative length at each polyline point; pLengths[pSegments] is the curve length.
 	private float[] pLengths = new float[] { 0 };
-	// Unit local direction of each polyline segment.
-	private Vector3[] pDirections = new Vector3[0];
+	// Unit local direction of travel at each polyline point.
+	private Vector3[] pTangents = new Vector3[] { Vector3.forward };
+	// Bounding sphere of each span's samples, and scratch space for the nearest-point search.
+	private Vector3[] pSpanCentres = new Vector3[0];
+	private float[] pSpanRadii = new float[0];
+	private float[] pSpanNear = new float[0];
+	private int pSpans = 0;
 	private int pSegments = 0;
 	private float pLength = 0;
 	
@@ -62,9 +67,7 @@ public class MegaShape : MonoBehaviour
 		}
 		float pSpan = pLengths[pLow + 1] - pLengths[pLow];
 		float pT = pSpan > 0 ? (pDistance - pLengths[pLow]) / pSpan : 0;
-		Vector3 pA = pPoints[pLow];
-		Vector3 pB = pPoints[pLow + 1];
-		return new Vector3(pA.x + (pB.x - pA.x) * pT, pA.y + (pB.y - pA.y) * pT, pA.z + (pB.z - pA.z) * pT);
+		return Lerp(pPoints[pLow], pPoints[pLow + 1], pT);
 	}
 	
 	/// <summary>
@@ -83,23 +86,54 @@ public class MegaShape : MonoBehaviour
 			return transform.TransformPoint(pPoints[0]);
 		}
 		Vector3 pLocal = transform.InverseTransformPoint(aPoint);
-		float pX = pLocal.x;
-		float pY = pLocal.y;
-		float pZ = pLocal.z;
+		
+		// Every span lies inside its bounding sphere. pBound is the farthest point of the closest
+		// sphere, so spans whose sphere starts beyond it cannot hold the nearest point.
+		float pBound = float.MaxValue;
+		for(int s = 0; s < pSpans; s++)
+		{
+			float pToCentre = (pLocal - pSpanCentres[s]).magnitude;
+			pSpanNear[s] = pToCentre - pSpanRadii[s];
+			if(pToCentre + pSpanRadii[s] < pBound)
+			{
+				pBound = pToCentre + pSpanRadii[s];
+			}
+		}
 		
 		int pBest = 0;
 		float pBestT = 0;
 		float pBestDistance = float.MaxValue;
-		for(int i = 0; i < pSegments; i++)
+		for(int s = 0; s < pSpans; s++)
+		{
+			if(pSpanNear[s] <= pBound)
+			{
+				SearchSpan(s, pLocal, ref pBest, ref pBestT, ref pBestDistance);
+			}
+		}
+		
+		Vector3 pNearest = Lerp(pPoints[pBest], pPoints[pBest + 1], pBestT);
+		Vector3 pDirection = Lerp(pTangents[pBest], pTangents[pBest + 1], pBestT);
+		aAlpha = Wrap((pLengths[pBest] + (pLengths[pBest + 1] - pLengths[pBest]) * pBestT) / pLength);
+		aKnot = pBest / pSamplesPerSpan;
+		Vector3 pWorld = transform.TransformPoint(pNearest);
+		aTangent = (transform.TransformPoint(pNearest + pDirection) - pWorld).normalized;
+		return pWorld;
+	}
+	
+	// Checks the segments of span aSpan against aLocal, keeping the nearest segment and its fraction.
+	private void SearchSpan(int aSpan, Vector3 aLocal, ref int aBest, ref float aBestT, ref float aBestDistance)
+	{
+		int pEnd = (aSpan + 1) * pSamplesPerSpan;
+		for(int i = aSpan * pSamplesPerSpan; i < pEnd; i++)
 		{
 			Vector3 pA = pPoints[i];
 			Vector3 pB = pPoints[i + 1];
 			float pAbX = pB.x - pA.x;
 			float pAbY = pB.y - pA.y;
 			float pAbZ = pB.z - pA.z;
-			float pApX = pX - pA.x;
-			float pApY = pY - pA.y;
-			float pApZ = pZ - pA.z;
+			float pApX = aLocal.x - pA.x;
+			float pApY = aLocal.y - pA.y;
+			float pApZ = aLocal.z - pA.z;
 			float pSquared = pAbX * pAbX + pAbY * pAbY + pAbZ * pAbZ;
 			float pT = 0;
 			if(pSquared > 0)
@@ -118,23 +152,13 @@ public class MegaShape : MonoBehaviour
 			float pDy = pApY - pAbY * pT;
 			float pDz = pApZ - pAbZ * pT;
 			float pDistance = pDx * pDx + pDy * pDy + pDz * pDz;
-			if(pDistance < pBestDistance)
+			if(pDistance < aBestDistance)
 			{
-				pBestDistance = pDistance;
-				pBest = i;
-				pBestT = pT;
+				aBestDistance = pDistance;
+				aBest = i;
+				aBestT = pT;
 			}
 		}
-		
-		Vector3 pStart = pPoints[pBest];
-		Vector3 pEnd = pPoints[pBest + 1];
-		Vector3 pNearest = new Vector3(pStart.x + (pEnd.x - pStart.x) * pBestT, pStart.y + (pEnd.y - pStart.y) * pBestT, pStart.z + (pEnd.z - pStart.z) * pBestT);
-		
-		aAlpha = Wrap((pLengths[pBest] + (pLengths[pBest + 1] - pLengths[pBest]) * pBestT) / pLength);
-		aKnot = pBest / pSamplesPerSpan;
-		Vector3 pWorld = transform.TransformPoint(pNearest);
-		aTangent = (transform.TransformPoint(pNearest + pDirections[pBest]) - pWorld).normalized;
-		return pWorld;
 	}
 	
 	// Fraction part of aAlpha, in [0, 1).
@@ -146,6 +170,11 @@ public class MegaShape : MonoBehaviour
 			pWrapped = 0;
 		}
 		return pWrapped;
+	}
+	
+	private static Vector3 Lerp(Vector3 aA, Vector3 aB, float aT)
+	{
+		return new Vector3(aA.x + (aB.x - aA.x) * aT, aA.y + (aB.y - aA.y) * aT, aA.z + (aB.z - aA.z) * aT);
 	}
 	
 	// Samples the closed spline into the polyline, unless the knots are unchanged since the last build.
@@ -163,16 +192,21 @@ public class MegaShape : MonoBehaviour
 		{
 			pPoints = new Vector3[] { pCount == 1 ? knots[0] : Vector3.zero };
 			pLengths = new float[] { 0 };
-			pDirections = new Vector3[0];
+			pTangents = new Vector3[] { Vector3.forward };
+			pSpans = 0;
 			pSegments = 0;
 			pLength = 0;
 			return;
 		}
 		
+		pSpans = pCount;
 		pSegments = pCount * pSamplesPerSpan;
 		pPoints = new Vector3[pSegments + 1];
 		pLengths = new float[pSegments + 1];
-		pDirections = new Vector3[pSegments];
+		pTangents = new Vector3[pSegments + 1];
+		pSpanCentres = new Vector3[pSpans];
+		pSpanRadii = new float[pSpans];
+		pSpanNear = new float[pSpans];
 		for(int i = 0; i < pCount; i++)
 		{
 			Vector3 pP0 = knots[(i + pCount - 1) % pCount];
@@ -187,32 +221,46 @@ public class MegaShape : MonoBehaviour
 		pPoints[pSegments] = pPoints[0];
 		
 		pLengths[0] = 0;
-		int pFirstValid = -1;
 		for(int i = 0; i < pSegments; i++)
 		{
-			Vector3 pSegment = pPoints[i + 1] - pPoints[i];
-			float pSegmentLength = pSegment.magnitude;
-			pLengths[i + 1] = pLengths[i] + pSegmentLength;
-			if(pSegmentLength > 1e-6f)
-			{
-				pDirections[i] = pSegment * (1 / pSegmentLength);
-				if(pFirstValid < 0)
-				{
-					pFirstValid = i;
-				}
-			}
-			else if(i > 0)
-			{
-				// A zero-length segment keeps the direction of the one before it.
-				pDirections[i] = pDirections[i - 1];
-			}
-		}
-		// Leading zero-length segments take the first real direction.
-		for(int i = 0; i < pFirstValid; i++)
-		{
-			pDirections[i] = pDirections[pFirstValid];
+			pLengths[i + 1] = pLengths[i] + (pPoints[i + 1] - pPoints[i]).magnitude;
 		}
 		pLength = pLengths[pSegments];
+		
+		// Direction of travel at each point from its neighbours; where they coincide, the previous one.
+		Vector3 pLast = (pPoints[1] - pPoints[0]).normalized;
+		for(int i = 0; i < pSegments; i++)
+		{
+			Vector3 pAcross = pPoints[i + 1] - pPoints[(i + pSegments - 1) % pSegments];
+			if(pAcross.magnitude > 1e-6f)
+			{
+				pLast = pAcross.normalized;
+			}
+			pTangents[i] = pLast;
+		}
+		pTangents[pSegments] = pTangents[0];
+		
+		for(int s = 0; s < pSpans; s++)
+		{
+			int pStart = s * pSamplesPerSpan;
+			Vector3 pMin = pPoints[pStart];
+			Vector3 pMax = pPoints[pStart];
+			for(int i = pStart + 1; i <= pStart + pSamplesPerSpan; i++)
+			{
+				Vector3 pPoint = pPoints[i];
+				pMin = new Vector3(Mathf.Min(pMin.x, pPoint.x), Mathf.Min(pMin.y, pPoint.y), Mathf.Min(pMin.z, pPoint.z));
+				pMax = new Vector3(Mathf.Max(pMax.x, pPoint.x), Mathf.Max(pMax.y, pPoint.y), Mathf.Max(pMax.z, pPoint.z));
+			}
+			Vector3 pCentre = (pMin + pMax) * 0.5f;
+			float pRadius = 0;
+			for(int i = pStart; i <= pStart + pSamplesPerSpan; i++)
+			{
+				pRadius = Mathf.Max(pRadius, (pPoints[i] - pCentre).magnitude);
+			}
+			pSpanCentres[s] = pCentre;
+			// A little slack so rounding never drops the nearest span.
+			pSpanRadii[s] = pRadius + 1e-3f;
+		}
 	}
 	
 	private bool KnotsChanged()
