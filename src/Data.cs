@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Text.Json;
 using UnityEngine;
 
 /// <summary>
@@ -53,32 +52,12 @@ public static class Data
 	}
 
 	/// <summary>
-	/// Reads the save file where there is one, else the shipped defaults. Keys the save file
-	/// lacks (an older save) come from the defaults; an unreadable save file is ignored.
+	/// Reads the save file where there is one, else the shipped defaults.
 	/// </summary>
 	public static Dictionary<string, DicEntry> GetGlobals()
 	{
-		globals = DicEntry.Parse(LoadText("Data/Globals"));
 		string pPath = Path.Combine(saveFolder, globalsFileName);
-		if(File.Exists(pPath))
-		{
-			try
-			{
-				DicEntry pSaved = DicEntry.Parse(File.ReadAllText(pPath));
-				if(pSaved.d == null)
-				{
-					throw new JsonException("not an object");
-				}
-				foreach(KeyValuePair<string, DicEntry> pPair in pSaved.d)
-				{
-					globals.d[pPair.Key] = pPair.Value;
-				}
-			}
-			catch(JsonException pException)
-			{
-				Debug.LogWarning("Data: unreadable save file " + pPath + ", using defaults: " + pException.Message);
-			}
-		}
+		globals = DicEntry.Parse(File.Exists(pPath) ? File.ReadAllText(pPath) : LoadText("Data/Globals"));
 		return globals.d;
 	}
 

@@ -11,9 +11,9 @@ using System.Text.Json;
 /// </summary>
 public class DicEntry
 {
-	public enum Kind { OBJECT, LIST, STRING, INT, FLOAT, BOOL }
+	private enum Kind { OBJECT, LIST, STRING, INT, FLOAT, BOOL }
 
-	public Kind kind = Kind.STRING;
+	private Kind kind = Kind.STRING;
 	public DicDictionary d = null;
 	public List<DicEntry> l = null;
 	public string s = null;
@@ -47,10 +47,7 @@ public class DicEntry
 	/// </summary>
 	public static DicEntry Parse(string aJson)
 	{
-		JsonDocumentOptions pOptions = new JsonDocumentOptions();
-		pOptions.CommentHandling = JsonCommentHandling.Skip;
-		pOptions.AllowTrailingCommas = true;
-		using(JsonDocument pDocument = JsonDocument.Parse(aJson, pOptions))
+		using(JsonDocument pDocument = JsonDocument.Parse(aJson))
 		{
 			return FromElement(pDocument.RootElement);
 		}
@@ -147,7 +144,7 @@ public class DicEntry
 				break;
 			case Kind.FLOAT:
 				// Written with a decimal point so a whole float reads back as a float.
-				string pText = float.IsFinite(f) ? f.ToString("R", CultureInfo.InvariantCulture) : "0";
+				string pText = f.ToString("R", CultureInfo.InvariantCulture);
 				if(pText.IndexOfAny(new char[] { '.', 'E' }) < 0)
 				{
 					pText += ".0";

@@ -10,12 +10,11 @@ public class MedalsManager : MedalsBaseManager
 	{
 		string lKey = aMedal.ToString();
 		DicEntry lEntry;
-		if(!GameData.medalProgression.TryGetValue(lKey, out lEntry) || lEntry == null)
+		if(!GameData.medalProgression.TryGetValue(lKey, out lEntry))
 		{
 			lEntry = new DicEntry(0);
 			GameData.medalProgression[lKey] = lEntry;
 		}
-		lEntry.kind = DicEntry.Kind.INT;
 		lEntry.i += anAmount;
 		lEntry.f = lEntry.i;
 	}

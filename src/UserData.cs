@@ -13,8 +13,6 @@ public class UserData
 		GameData.CopyFromGameDataToGlobals();
 		Directory.CreateDirectory(Data.saveFolder);
 		string pPath = Path.Combine(Data.saveFolder, Data.globalsFileName);
-		// Written aside first, so a failed write never leaves half a save file.
-		File.WriteAllText(pPath + ".tmp", Data.globals.ToJson());
-		File.Move(pPath + ".tmp", pPath, true);
+		File.WriteAllText(pPath, Data.globals.ToJson());
 	}
 }

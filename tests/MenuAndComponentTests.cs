@@ -104,12 +104,6 @@ public class MenuAndComponentTests : GameTest
 		SceneBuilder.Boot(saveFolder);
 		Assert.Equal(12, GameData.stars);
 		Assert.Equal(new[] { "Lagoon", "Harbour" }, GameData.unlockedTracks);
-
-		// An older save lacking keys takes them from the defaults.
-		File.WriteAllText(lPath, "{ \"Stars\": 7 }");
-		SceneBuilder.Boot(saveFolder);
-		Assert.Equal(7, GameData.stars);
-		Assert.Equal(new[] { "Lagoon" }, GameData.unlockedTracks);
 	}
 
 	[Fact]

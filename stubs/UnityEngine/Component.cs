@@ -76,11 +76,7 @@ namespace UnityEngine
 
         public void StopCoroutine(string aMethodName) { Engine.StopCoroutines(this, aMethodName); }
 
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-
         public void Invoke(string aMethodName, float aDelay) { Engine.AddInvoke(this, aMethodName, aDelay); }
-
-        public static void print(object aMessage) { Debug.Log(aMessage); }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public virtual string name { get { return pName; } set { pName = value; } }
 
-        public int GetInstanceID() { return pId; }
-
         static bool IsNull(Object anObject) { return ReferenceEquals(anObject, null) || anObject.pDestroyed; }
 
         public static bool operator ==(Object a, Object b)
@@ -72,15 +70,6 @@ namespace UnityEngine
             lClone.transform.position = lOriginal.transform.position;
             lClone.transform.rotation = lOriginal.transform.rotation;
             lClone.Activate();
-            return lClone;
-        }
-
-        public static Object Instantiate(Object anOriginal, Vector3 aPosition, Quaternion aRotation)
-        {
-            Object lClone = Instantiate(anOriginal);
-            Transform lTransform = lClone is GameObject g ? g.transform : ((Component)lClone).transform;
-            lTransform.position = aPosition;
-            lTransform.rotation = aRotation;
             return lClone;
         }
 

@@ -20,12 +20,10 @@ namespace UnityEngine
         Vector3 pForce, pAcceleration, pImpulse, pVelocityChange;
 
         public float mass = 1f;
-        public float drag;
         public float angularDrag = 0.05f;
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public bool useGravity = true;
-        public bool isKinematic;
         public RigidbodyConstraints constraints;
         public RigidbodyInterpolation interpolation;
         public CollisionDetectionMode collisionDetectionMode;
@@ -50,20 +48,16 @@ namespace UnityEngine
         /// <summary>One fixed step: forces into velocity, velocity into position.</summary>
         internal void Step(float aDeltaTime)
         {
-            if (!isKinematic)
+            velocity += (pForce / mass + pAcceleration) * aDeltaTime + pImpulse / mass + pVelocityChange;
+            if (useGravity) velocity += Physics.gravity * aDeltaTime;
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0f;
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0f;
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0f;
+            transform.position += velocity * aDeltaTime;
+            if (!freezeRotation && angularVelocity.sqrMagnitude > 0f)
             {
-                velocity += (pForce / mass + pAcceleration) * aDeltaTime + pImpulse / mass + pVelocityChange;
-                if (useGravity) velocity += Physics.gravity * aDeltaTime;
-                velocity *= Mathf.Clamp01(1f - drag * aDeltaTime);
-                if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0f;
-                if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0f;
-                if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0f;
-                transform.position += velocity * aDeltaTime;
-                if (!freezeRotation && angularVelocity.sqrMagnitude > 0f)
-                {
-                    transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * aDeltaTime * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
-                    angularVelocity *= Mathf.Clamp01(1f - angularDrag * aDeltaTime);
-                }
+                transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * aDeltaTime * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
+                angularVelocity *= Mathf.Clamp01(1f - angularDrag * aDeltaTime);
             }
             pForce = pAcceleration = pImpulse = pVelocityChange = Vector3.zero;
         }
@@ -78,10 +72,7 @@ namespace UnityEngine
     public abstract class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         public PhysicMaterial material;
-
-        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 
         /// <summary>Entry distance along a unit ray, or -1 for a miss or a ray that starts inside.</summary>
         internal abstract float Intersect(Vector3 anOrigin, Vector3 aDirection);
@@ -206,8 +197,6 @@ namespace UnityEngine
         public Vector3 direction { get { return pDirection; } set { pDirection = value.normalized; } }
 
         public Ray(Vector3 anOrigin, Vector3 aDirection) { origin = anOrigin; pDirection = aDirection.normalized; }
-
-        public Vector3 GetPoint(float aDistance) { return origin + pDirection * aDistance; }
     }
 
     public struct RaycastHit
@@ -216,16 +205,12 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Collider collider;
-
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
     }
 
     public struct ContactPoint
     {
         public Vector3 point;
         public Vector3 normal;
-        public Collider thisCollider;
         public Collider otherCollider;
     }
 
@@ -235,10 +220,7 @@ namespace UnityEngine
         public Collider collider;
         public Vector3 relativeVelocity;
 
-        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-        public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-    }
+        public GameObject gameObject { get { return collider == null ? null : collider.gameObject; } }    }
 
     public static class Physics
     {

@@ -79,10 +79,6 @@ namespace UnityEngine
                 double tToDeg = 180.0 / Math.PI;
                 return new Vector3(WrapDegrees(tAngleX * tToDeg), WrapDegrees(tAngleY * tToDeg), WrapDegrees(tAngleZ * tToDeg));
             }
-            set
-            {
-                this = Euler(value);
-            }
         }
 
         private static float WrapDegrees(double aAngle)
@@ -196,7 +192,7 @@ namespace UnityEngine
             return new Quaternion(-aRotation.x * tInv, -aRotation.y * tInv, -aRotation.z * tInv, aRotation.w * tInv);
         }
 
-        public static float Dot(Quaternion aA, Quaternion aB)
+        static float Dot(Quaternion aA, Quaternion aB)
         {
             return aA.x * aB.x + aA.y * aB.y + aA.z * aB.z + aA.w * aB.w;
         }
@@ -291,12 +287,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return ToString("F1");
-        }
-
-        public string ToString(string aFormat)
-        {
-            return "(" + x.ToString(aFormat, CultureInfo.InvariantCulture) + ", " + y.ToString(aFormat, CultureInfo.InvariantCulture) + ", " + z.ToString(aFormat, CultureInfo.InvariantCulture) + ", " + w.ToString(aFormat, CultureInfo.InvariantCulture) + ")";
+            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
         }
     }
 }

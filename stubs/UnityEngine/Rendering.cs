@@ -1,6 +1,5 @@
 // Stand-in for Unity's cameras, lights, materials, renderers, particles, animation, audio and GL:
 // plain holders of their settings; nothing is drawn or heard.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -37,8 +36,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        Dictionary<string, Color> pColors = new Dictionary<string, Color>();
-
         public Vector2 mainTextureOffset;
         public int passCount { get { return 1; } }
 
@@ -47,12 +44,10 @@ namespace UnityEngine
         public Material(Material aSource)
         {
             pName = aSource.pName;
-            pColors = new Dictionary<string, Color>(aSource.pColors);
             mainTextureOffset = aSource.mainTextureOffset;
         }
 
-        public void SetColor(string aProperty, Color aColor) { pColors[aProperty] = aColor; }
-        public Color GetColor(string aProperty) { return pColors.TryGetValue(aProperty, out Color lColor) ? lColor : Color.black; }
+        public void SetColor(string aProperty, Color aColor) { }
         public bool SetPass(int aPass) { return true; }
     }
 
@@ -102,9 +97,8 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool enableEmission = true;
-        public int particleCount;
 
-        public void Emit(int aCount) { particleCount += aCount; }
+        public void Emit(int aCount) { }
     }
 
     public class AnimationState

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World, Self }
-
     public class Transform : Component, IEnumerable
     {
         internal List<Transform> pChildren = new List<Transform>();
@@ -96,7 +94,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 aDirection) { return rotation * aDirection; }
-        public Vector3 InverseTransformDirection(Vector3 aDirection) { return Quaternion.Inverse(rotation) * aDirection; }
 
         public void LookAt(Transform aTarget) { LookAt(aTarget.position, Vector3.up); }
         public void LookAt(Transform aTarget, Vector3 anUp) { LookAt(aTarget.position, anUp); }
@@ -108,25 +105,10 @@ namespace UnityEngine
             if (lDirection.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(lDirection, anUp);
         }
 
-        public void Rotate(Vector3 anEulerAngles) { Rotate(anEulerAngles, Space.Self); }
-
-        public void Rotate(Vector3 anEulerAngles, Space aRelativeTo)
-        {
-            Quaternion lTurn = Quaternion.Euler(anEulerAngles);
-            if (aRelativeTo == Space.Self) localRotation = pLocalRotation * lTurn;
-            else rotation = lTurn * rotation;
-        }
-
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-        public void Rotate(float x, float y, float z, Space aRelativeTo) { Rotate(new Vector3(x, y, z), aRelativeTo); }
-        public void Rotate(Vector3 anAxis, float anAngle) { Rotate(anAxis, anAngle, Space.Self); }
-
-        public void Rotate(Vector3 anAxis, float anAngle, Space aRelativeTo)
-        {
-            Quaternion lTurn = Quaternion.AngleAxis(anAngle, anAxis);
-            if (aRelativeTo == Space.Self) localRotation = pLocalRotation * lTurn;
-            else rotation = lTurn * rotation;
-        }
+        /// <summary>Turns about the object's own axes, as Unity's default Space.Self.</summary>
+        public void Rotate(Vector3 anEulerAngles) { localRotation = pLocalRotation * Quaternion.Euler(anEulerAngles); }
+        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+        public void Rotate(Vector3 anAxis, float anAngle) { localRotation = pLocalRotation * Quaternion.AngleAxis(anAngle, anAxis); }
 
         /// <summary>A direct child by name, or a path of names separated by '/'.</summary>
         public Transform Find(string aName)

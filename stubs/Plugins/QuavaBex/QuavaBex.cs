@@ -1,11 +1,8 @@
-// Stand-in for the QuavaBex portal SDK: a portal service, not rebuilt; it only records that it was initialised.
+// Stand-in for the QuavaBex portal SDK: a portal service, not rebuilt; initialising it does nothing.
 
 public static class QuavaBex
 {
-	public static bool initialized = false;
-	
 	public static void Initialize()
 	{
-		initialized = true;
 	}
 }
