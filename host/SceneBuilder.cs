@@ -102,15 +102,15 @@ public static class SceneBuilder
 		Add(lDummies, "CameraTV1Dummy").transform.position = new Vector3(0f, waterLevel, -pRadius);
 
 		Add(null, "GameAudio", typeof(GlobalAudio));
-		BuildInterface();
+		BuildInterface(true);
 		Add(null, "Level", typeof(LevelScript));
 	}
 
 	/// <summary>
-	/// The interface as the Level scene holds it. It is built inactive and its fields are set
-	/// before it wakes, as a scene's are.
+	/// The interface as a scene holds it, with the race HUD in the Level scene. It is built
+	/// inactive and its fields are set before it wakes, as a scene's are.
 	/// </summary>
-	static void BuildInterface()
+	public static InterfaceScript BuildInterface(bool aWithHud)
 	{
 		GameObject lRoot = new GameObject("Interface");
 		lRoot.SetActive(false);
@@ -130,8 +130,14 @@ public static class SceneBuilder
 			Add(lDrops, "WaterDrop", typeof(UISprite), typeof(TweenAlpha));
 			lDrops.SetActive(false);
 		}
+		if (aWithHud) BuildHud(lRoot, lScript);
+		lRoot.SetActive(true);
+		return lScript;
+	}
 
-		GameObject lPanel = Add(lRoot, "InterfacePanel");
+	static void BuildHud(GameObject aRoot, InterfaceScript aScript)
+	{
+		GameObject lPanel = Add(aRoot, "InterfacePanel");
 		Add(lPanel, "Background");
 		for (int i = 0; i < 3; i++)
 		{
@@ -160,7 +166,7 @@ public static class SceneBuilder
 		}
 
 		InterfacePanel lHud = lPanel.AddComponent<InterfacePanel>();
-		lScript.interfacePanelScript = lHud;
+		aScript.interfacePanelScript = lHud;
 		lHud.brandingButton = Add(lPanel, "BrandingButton");
 		lHud.countDown = Add(lPanel, "CountDown");
 		lHud.controlButtons = Add(lPanel, "ControlButtons");
@@ -175,7 +181,6 @@ public static class SceneBuilder
 		lHud.touchControls = Add(lPanel, "TouchControls");
 		Add(Add(lHud.touchControls, "ForwardShootButton"), "WeaponIcon", typeof(UISprite));
 		Add(lHud.touchControls, "ForwardItemButton");
-		lRoot.SetActive(true);
 	}
 
 	/// <summary>

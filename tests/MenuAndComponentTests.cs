@@ -25,28 +25,10 @@ public class MenuAndComponentTests : GameTest
 		return SceneBuilder.Add(aParent.gameObject, aName, aComponents);
 	}
 
-	// The interface root as SceneBuilder builds it, with only the panels these jobs reach.
-	static InterfaceScript Interface()
-	{
-		return Scene<InterfaceScript>("Interface", i =>
-		{
-			i.optionsPanel = Child(i, "OptionsPanel");
-			i.fadePanel = Child(i, "FadePanel");
-			i.easyJoystick = Child(i, "Joystick", typeof(EasyJoystick)).GetComponent<EasyJoystick>();
-			i.overlayPanel = Child(i, "OverlayPanel", typeof(OverlayPanel)).GetComponent<OverlayPanel>();
-			for (int n = 1; n <= 3; n++)
-			{
-				GameObject lDrops = Child(i.overlayPanel, "WaterDropContainer" + n);
-				SceneBuilder.Add(lDrops, "WaterDrop", typeof(UISprite), typeof(TweenAlpha));
-				lDrops.SetActive(false);
-			}
-		});
-	}
-
 	static MenuPanel Menu()
 	{
 		SceneBuilder.Add(null, "GameAudio", typeof(GlobalAudio));
-		Interface();
+		SceneBuilder.BuildInterface(false);
 		return Scene<MenuPanel>("MenuPanel", m =>
 		{
 			m.background = Child(m, "Background");
@@ -396,7 +378,7 @@ public class MenuAndComponentTests : GameTest
 	// The objects a debug scene links to its DebugOverride, each starting the other way round.
 	static DebugOverride DebugStart(string aMode)
 	{
-		InterfaceScript lInterface = Interface();
+		InterfaceScript lInterface = SceneBuilder.BuildInterface(false);
 		lInterface.enabled = aMode != "Menu";
 		Child(lInterface, "Localization").SetActive(false);
 		GameObject lMenu = SceneBuilder.Add(null, "Menu");
@@ -441,7 +423,7 @@ public class MenuAndComponentTests : GameTest
 	[Fact]
 	public void SplashShowsTheDropContainerAndReplaysItsTweens()
 	{
-		InterfaceScript lInterface = Interface();
+		InterfaceScript lInterface = SceneBuilder.BuildInterface(false);
 		Transform lDrops = lInterface.overlayPanel.transform.Find("WaterDropContainer2");
 		TweenAlpha lTween = lDrops.Find("WaterDrop").GetComponent<TweenAlpha>();
 		lTween.tweenFactor = 1f;
@@ -486,7 +468,7 @@ public class MenuAndComponentTests : GameTest
 	public void TouchJoystickHidesAndShowsOffPCAndOnlyALaterResumeAsksForTheAd()
 	{
 		Data.scene = "Level";
-		EasyJoystick lJoystick = Interface().easyJoystick;
+		EasyJoystick lJoystick = SceneBuilder.BuildInterface(false).easyJoystick;
 		Assert.Same(lJoystick, GameData.easyJoystick);
 		GameData.DeactivateEasyJoystick();
 		Assert.True(lJoystick.gameObject.activeSelf);
