@@ -29,7 +29,7 @@ public static class Program
 			Engine.Tick(SceneBuilder.frameTime);
 			lPlayer = GameData.playerData[0].playerController;
 
-			string lCountdown = CountdownShown();
+			string lCountdown = SceneBuilder.CountdownShown();
 			if (lCountdown != lShown && lCountdown != "") Console.WriteLine("Countdown: " + lCountdown);
 			lShown = lCountdown;
 
@@ -50,15 +50,5 @@ public static class Program
 		int lPlace = 1;
 		foreach (var lFinished in GameData.finishList)
 			Console.WriteLine(string.Format("  {0}. {1,-7} {2}", lPlace++, lFinished.Value.controllerName, GenericFunctionsScript.ConvertTimeToStringMSS(lFinished.Key)));
-	}
-
-	static string CountdownShown()
-	{
-		InterfacePanel.PlayerElements lHud = Scripts.interfacePanel.playerElement[0];
-		if (lHud.countdown == null || !lHud.countdown.activeInHierarchy) return "";
-		if (lHud.three.activeSelf) return "3";
-		if (lHud.two.activeSelf) return "2";
-		if (lHud.one.activeSelf) return "1";
-		return lHud.go.activeSelf ? "Go" : "";
 	}
 }

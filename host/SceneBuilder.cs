@@ -183,6 +183,17 @@ public static class SceneBuilder
 		Add(lHud.touchControls, "ForwardItemButton");
 	}
 
+	/// <summary>What the first player's HUD countdown shows: "3", "2", "1", "Go" or nothing.</summary>
+	public static string CountdownShown()
+	{
+		InterfacePanel.PlayerElements lHud = Scripts.interfacePanel.playerElement[0];
+		if (lHud.countdown == null || !lHud.countdown.activeInHierarchy) return "";
+		if (lHud.three.activeSelf) return "3";
+		if (lHud.two.activeSelf) return "2";
+		if (lHud.one.activeSelf) return "1";
+		return lHud.go.activeSelf ? "Go" : "";
+	}
+
 	/// <summary>
 	/// Holds the joystick as a player would: throttle on, steering toward the racing line ahead.
 	/// </summary>

@@ -37,16 +37,6 @@ public class RaceTests : GameTest
 		return GameObject.Find("GameAudio").GetComponents<AudioSource>().Count(s => s.clip != null && s.clip.name == aClip && s.loop == aLoop && s.isPlaying);
 	}
 
-	static string CountdownShown()
-	{
-		InterfacePanel.PlayerElements lHud = Scripts.interfacePanel.playerElement[0];
-		if (lHud.countdown == null || !lHud.countdown.activeInHierarchy) return "";
-		if (lHud.three.activeSelf) return "3";
-		if (lHud.two.activeSelf) return "2";
-		if (lHud.one.activeSelf) return "1";
-		return lHud.go.activeSelf ? "Go" : "";
-	}
-
 	static string Label(GameObject aParent, string aPath)
 	{
 		return aParent.transform.Find(aPath).GetComponent<UILabel>().text;
@@ -111,7 +101,7 @@ public class RaceTests : GameTest
 				Assert.Same(lIntro.transform, CameraManager.cameraList[0].transform.parent);
 			}
 			if (lCountdownAt < 0f && Scripts.levelScript.levelState == LevelScript.gameState.COUNTDOWN) lCountdownAt = Time.time;
-			string lNow = CountdownShown();
+			string lNow = SceneBuilder.CountdownShown();
 			if (lNow != "" && !lShown.EndsWith(lNow)) lShown += lNow;
 			lPausingBlocked |= !Data.pausingAllowed;
 		}
