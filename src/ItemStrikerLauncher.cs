@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Small fast missile fired in bursts: it keeps the shooter's velocity plus pSpeed along the aim,
-/// raycasting one step ahead each frame, exploding on its first hit, on passing close to a rival,
-/// or after 1.5 seconds.
+/// raycasting one step ahead each frame, exploding on its first hit or after 1.5 seconds.
 /// </summary>
 public class ItemStrikerLauncher : MonoBehaviour
 {
@@ -12,7 +11,6 @@ public class ItemStrikerLauncher : MonoBehaviour
     private Vector3 pVelocity;
     private float pSpeed = 120.0f;
     private float pLifetime = 1.5f;
-    private float pFuseRange = 2.0f;
 
     public string originController = "NotSet";
 
@@ -44,33 +42,19 @@ public class ItemStrikerLauncher : MonoBehaviour
     {
         if (Data.pause) return;
 
-        float lStep = pVelocity.magnitude * Time.deltaTime;
+        Vector3 lStep = pVelocity * Time.deltaTime;
 
         //Raycast forward
         Ray lRay;
         lRay = new Ray();
         lRay.origin = transform.position;
-        lRay.direction = transform.forward;
+        lRay.direction = pVelocity.normalized;
         RaycastHit lHit;
-        JetskiScript lSki = null;
-        bool lExplode = false;
         // Same mask as the rocket (layers 0, 10 and 11), one frame's travel ahead.
-        if (Physics.Raycast(lRay, out lHit, lStep, 3073))
+        if (Physics.Raycast(lRay, out lHit, lStep.magnitude, 3073))
         {
-            lSki = lHit.collider.gameObject.GetComponent<JetskiScript>();
-            transform.position = lHit.point;
-            lExplode = true;
-        }
-        else
-        {
-            // A hull's collider is narrow, so a rival passed within pFuseRange of this frame's
-            // travel counts as hit too.
-            lSki = FindRivalInReach(lStep);
-            lExplode = lSki != null;
-        }
+            JetskiScript lSki = lHit.collider.gameObject.GetComponent<JetskiScript>();
 
-        if (lExplode)
-        {
             if (lSki != null && lSki.controller.controllerName != originController && lSki.controller.controllerState != JetskiController.ControllerState.EQUIPTANK)
             {
                 if (!lSki.controller.isFinished && originController == GameData.playerData[0].playerControllerName && !lSki.controller.pTankEquiped && !lSki.controller.pGotHit)
@@ -78,6 +62,7 @@ public class ItemStrikerLauncher : MonoBehaviour
                     Scripts.medalsManager.UpdateMedal(5, 1);
                 }
             }
+            transform.position = lHit.point;
             SpawnExplosion();
             DestroyImmediate(gameObject);
             return;
@@ -93,29 +78,7 @@ public class ItemStrikerLauncher : MonoBehaviour
             return;
         }
 
-        transform.position = transform.position + transform.forward * lStep;
-    }
-
-    /// <summary>
-    /// The first rival (not the owner, not in EQUIPTANK) within pFuseRange of the stretch the
-    /// missile covers this frame; the missile moves to the point of that stretch nearest to it.
-    /// </summary>
-    JetskiScript FindRivalInReach(float aStep)
-    {
-        foreach (JetskiScript skiScript in TrackData.jetskiList)
-        {
-            if (skiScript.controller.controllerName != originController && skiScript.controller.controllerState != JetskiController.ControllerState.EQUIPTANK)
-            {
-                Vector3 lRival = skiScript.controller.transform.position;
-                Vector3 lNearest = transform.position + transform.forward * Mathf.Clamp(Vector3.Dot(lRival - transform.position, transform.forward), 0, aStep);
-                if (Vector3.Distance(lRival, lNearest) < pFuseRange)
-                {
-                    transform.position = lNearest;
-                    return skiScript;
-                }
-            }
-        }
-        return null;
+        transform.position = transform.position + lStep;
     }
 
     void SpawnExplosion()

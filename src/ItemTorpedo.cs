@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Torpedo that runs level along the water at pSpeed units per second, raycasting one step ahead
-/// each frame, exploding on its first hit, on passing close to a rival, or after 3 seconds.
+/// each frame, exploding on its first hit or after 3 seconds.
 /// </summary>
 public class ItemTorpedo : MonoBehaviour
 {
@@ -11,7 +11,6 @@ public class ItemTorpedo : MonoBehaviour
     private float pSpeed = 100.0f;
     private float pLifetime = 3.0f;
     private float pRunHeight = 0.2f;
-    private float pFuseRange = 3.0f;
 
     public string originController = "NotSet";
 
@@ -45,26 +44,12 @@ public class ItemTorpedo : MonoBehaviour
         lRay.origin = transform.position;
         lRay.direction = transform.forward;
         RaycastHit lHit;
-        JetskiScript lSki = null;
-        bool lExplode = false;
         // The rocket's mask (layers 0, 10 and 11), one frame's travel ahead. Every hit explodes
         // at the hit point; damage comes from the area damage.
         if (Physics.Raycast(lRay, out lHit, lStep, 3073))
         {
-            lSki = lHit.collider.gameObject.GetComponent<JetskiScript>();
-            transform.position = lHit.point;
-            lExplode = true;
-        }
-        else
-        {
-            // A hull's collider is narrow, so a rival passed within pFuseRange of this frame's
-            // travel counts as hit too.
-            lSki = FindRivalInReach(lStep);
-            lExplode = lSki != null;
-        }
+            JetskiScript lSki = lHit.collider.gameObject.GetComponent<JetskiScript>();
 
-        if (lExplode)
-        {
             if (lSki != null && lSki.controller.controllerName != originController && lSki.controller.controllerState != JetskiController.ControllerState.EQUIPTANK)
             {
                 if (!lSki.controller.isFinished && originController == GameData.playerData[0].playerControllerName && !lSki.controller.pTankEquiped && !lSki.controller.pGotHit)
@@ -72,6 +57,7 @@ public class ItemTorpedo : MonoBehaviour
                     Scripts.medalsManager.UpdateMedal(5, 1);
                 }
             }
+            transform.position = lHit.point;
             SpawnExplosion();
             DestroyImmediate(gameObject);
             return;
@@ -91,28 +77,6 @@ public class ItemTorpedo : MonoBehaviour
         FollowWater();
     }
 
-    /// <summary>
-    /// The first rival (not the owner, not in EQUIPTANK) within pFuseRange of the stretch the
-    /// torpedo covers this frame; the torpedo moves to the point of that stretch nearest to it.
-    /// </summary>
-    JetskiScript FindRivalInReach(float aStep)
-    {
-        foreach (JetskiScript skiScript in TrackData.jetskiList)
-        {
-            if (skiScript.controller.controllerName != originController && skiScript.controller.controllerState != JetskiController.ControllerState.EQUIPTANK)
-            {
-                Vector3 lRival = skiScript.controller.transform.position;
-                Vector3 lNearest = transform.position + transform.forward * Mathf.Clamp(Vector3.Dot(lRival - transform.position, transform.forward), 0, aStep);
-                if (Vector3.Distance(lRival, lNearest) < pFuseRange)
-                {
-                    transform.position = lNearest;
-                    return skiScript;
-                }
-            }
-        }
-        return null;
-    }
-
     void FollowWater()
     {
         Ray lRay;
@@ -120,8 +84,8 @@ public class ItemTorpedo : MonoBehaviour
         lRay.origin = transform.position + new Vector3(0.0f, 10, 0.0f);
         lRay.direction = Vector3.down;
         RaycastHit lHit;
-        // Rides just above the surfaces the jetskis float on (layers 4 and 14), at their hull
-        // height; with none below, the height is kept.
+        // Rides the surfaces the jetskis float on (layers 4 and 14), just above them, so the ray
+        // ahead meets a rival at its hull; with none below, the height is kept.
         if (Physics.Raycast(lRay, out lHit, 200, 16400))
         {
             transform.position = new Vector3(transform.position.x, lHit.point.y + pRunHeight, transform.position.z);
