@@ -44,14 +44,18 @@ public class CombatTests : GameTest
 	{
 		Place(Player, 0f);
 		Place(aRival, anAhead);
+		// The AI racers use their items too: only the player's new shots are followed.
+		List<Transform> lBefore = new List<Transform>();
+		foreach (Transform lItem in ItemManager.itemHolder.transform) lBefore.Add(lItem);
 		aFire();
-		Transform lShots = ItemManager.itemHolder.transform;
-		for (int i = 0; i < 250 && lShots.childCount > 0; i++)
+		List<Transform> lShots = new List<Transform>();
+		foreach (Transform lItem in ItemManager.itemHolder.transform) if (!lBefore.Contains(lItem)) lShots.Add(lItem);
+		for (int i = 0; i < 250 && lShots.Exists(t => t != null); i++)
 		{
-			if (aFollow) MoveTo(aRival, lShots.GetChild(0).position);
+			if (aFollow && lShots[0] != null) MoveTo(aRival, lShots[0].position);
 			Tick();
 		}
-		Assert.Equal(0, lShots.childCount);
+		Assert.DoesNotContain(lShots, t => t != null);
 		return 100f - aRival.health;
 	}
 
