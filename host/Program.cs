@@ -1,4 +1,4 @@
-// The start: boots the game as its first scene would, then builds the Level scene and runs a race,
+// The start: boots the game as its first scene would, shows the menu, then loads the Level scene and runs a race,
 // printing the race state once a second of game time and the finish order at the end.
 using System;
 using System.IO;
@@ -16,12 +16,24 @@ public static class Program
 		SceneBuilder.Boot(pSaveFolder);
 		Console.WriteLine("Boot: play " + GameData.numPlays + " saved in " + pSaveFolder + ", level \"" + Application.loadedLevelName + "\" asked for");
 
+		SceneBuilder.BuildMenu();
+		for (float t = 0f; t < 1f; t += SceneBuilder.frameTime) Engine.Tick(SceneBuilder.frameTime);
+		MenuPanel lMenu = GameObject.Find("MenuPanel").GetComponent<MenuPanel>();
+		string lButtons = "";
+		foreach (Transform lButton in lMenu.menuButtons.transform) if (lButton.gameObject.activeSelf) lButtons += lButton.name;
+		AudioSource lMusic = Scripts.audioManager.GetComponent<AudioSource>();
+		Transform lWeapon = GameObject.Find(GameData.jetskiPlayerOne).transform.Find("Weapon1_Dummy").GetChild(0);
+		Console.WriteLine("Menu: " + lButtons + " shown, " + lMusic.clip.name + (lMusic.isPlaying ? " playing" : " stopped") + ", vehicle "
+			+ GameObject.Find("CarsPanel").GetComponent<CarsPanel>().VehicleName.GetComponent<UILabel>().text + " with " + lWeapon.name.Replace("_Prefab(Clone)", ""));
+
 		Data.track = pTrack;
+		Application.LoadLevel("Level");
+		Engine.Tick(SceneBuilder.frameTime);
 		SceneBuilder.BuildLevel();
 		Console.WriteLine("Level " + Data.track + ": " + GameData.raceLaps + " laps");
 
 		string lShown = "";
-		float lNextReport = 0f;
+		float lNextReport = Time.time;
 		JetskiController lPlayer = null;
 		while (Time.time < pTimeLimit && (lPlayer == null || !lPlayer.isFinished))
 		{

@@ -88,7 +88,18 @@ public static class SceneBuilder
 			lStart.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 		}
 
+		GameObject lWater = Add(null, lTrack + "Water (Advanced)", typeof(PlanarReflection), typeof(WaterBase));
+		lWater.GetComponent<WaterBase>().sharedMaterial = Loader.LoadMaterial("Shared", "Water/" + lTrack + "Water_Material");
+		for (int i = 1; i <= 2; i++) Add(lWater, "Tile" + i, typeof(WaterTile), typeof(MeshRenderer));
+		Add(null, "SunLight", typeof(Light));
+
+		// The track prefab's settings are set before it wakes, as a scene's are.
 		GameObject lProps = Add(null, lTrack + "_Prefab");
+		lProps.SetActive(false);
+		SetupLevelPrefab lLighting = lProps.AddComponent<SetupLevelPrefab>();
+		lLighting.sunColor = new Color32(255, 240, 210, 255);
+		lLighting.ambientColor = new Color32(90, 100, 120, 255);
+		lLighting.fogColor = new Color32(170, 200, 220, 255);
 		Box(lProps, "Turbo001", 14, new Vector3(pStraight - 10f, waterLevel - 0.45f, pRadius), new Vector3(6f, 1f, 10f));
 		Box(lProps, "Puddle001", 14, new Vector3(-30f, waterLevel - 0.45f, pRadius + 8f), new Vector3(6f, 1f, 6f));
 		Box(lProps, "Crate_Object", 0, new Vector3(20f, 1f, pRadius + 14f), new Vector3(2f, 2f, 2f)).AddComponent<TrackObject>();
@@ -96,6 +107,8 @@ public static class SceneBuilder
 		Add(lProps, "PickupItem001").transform.position = new Vector3(30f, waterLevel + 2f, -pRadius);
 		Add(lProps, "PickupItem002").transform.position = new Vector3(-30f, waterLevel + 2f, pRadius);
 		Add(lProps, "PickupRepair001").transform.position = new Vector3(0f, waterLevel + 2f, pRadius - 8f);
+		Box(lProps, "OilHazard001", 14, new Vector3(-pStraight - pRadius, waterLevel - 0.45f, 0f), new Vector3(10f, 1f, 6f));
+		lProps.SetActive(true);
 
 		GameObject lDummies = Add(null, lTrack + "Dummies_Prefab");
 		Add(lDummies, "CameraTV1").transform.position = new Vector3(0f, 15f, -pRadius - 15f);
@@ -104,6 +117,41 @@ public static class SceneBuilder
 		Add(null, "GameAudio", typeof(GlobalAudio));
 		BuildInterface(true);
 		Add(null, "Level", typeof(LevelScript));
+	}
+
+	/// <summary>
+	/// The menu scene: the audio object, the interface without the HUD, the main menu, the vehicle
+	/// select and the dock that shows the chosen jetski. Panels are built inactive and their fields
+	/// set before they wake, as a scene's are.
+	/// </summary>
+	public static void BuildMenu()
+	{
+		Add(null, "GameAudio", typeof(GlobalAudio));
+		BuildInterface(false);
+		Loader.LoadGameObject("Shared", "Misc/DockDummies_Prefab");
+
+		GameObject lMenu = new GameObject("MenuPanel");
+		lMenu.SetActive(false);
+		MenuPanel lMenuPanel = lMenu.AddComponent<MenuPanel>();
+		lMenuPanel.background = Add(lMenu, "Background");
+		Add(lMenu, "SmallPrint");
+		lMenuPanel.menuButtons = Add(lMenu, "MenuButtons");
+		Add(lMenuPanel.menuButtons, "SinglePlayer");
+		Add(lMenuPanel.menuButtons, "MultiPlayer");
+		lMenuPanel.brandingBadge = Add(lMenu, "BrandingBadge");
+		lMenuPanel.brandingButton = Add(lMenu, "BrandingButton");
+		lMenu.SetActive(true);
+
+		GameObject lCars = new GameObject("CarsPanel");
+		lCars.SetActive(false);
+		CarsPanel lCarsPanel = lCars.AddComponent<CarsPanel>();
+		lCarsPanel.VehicleName = Add(lCars, "VehicleName", typeof(UILabel), typeof(UILocalize)).GetComponent<UILocalize>();
+		lCarsPanel.VehicleDescription = Add(lCars, "VehicleDescription", typeof(UILabel), typeof(UILocalize)).GetComponent<UILocalize>();
+		lCarsPanel.NextButton = Add(lCars, "NextButton");
+		lCarsPanel.PreviousButton = Add(lCars, "PreviousButton");
+		lCarsPanel.StartRaceButton = Add(lCars, "StartRaceButton");
+		lCarsPanel.BackButton = Add(lCars, "BackButton");
+		lCars.SetActive(true);
 	}
 
 	/// <summary>
@@ -116,6 +164,11 @@ public static class SceneBuilder
 		lRoot.SetActive(false);
 		InterfaceScript lScript = lRoot.AddComponent<InterfaceScript>();
 		lScript.optionsPanel = Add(lRoot, "OptionsPanel");
+		OptionsPanel lOptions = lScript.optionsPanel.AddComponent<OptionsPanel>();
+		lOptions.AudioToggleButton = Add(lScript.optionsPanel, "AudioButton", typeof(UISprite)).GetComponent<UISprite>();
+		lOptions.FullscreenToggleButton = Add(lScript.optionsPanel, "FullscreenButton", typeof(UISprite)).GetComponent<UISprite>();
+		lOptions.LeaderboardsButton = Add(lScript.optionsPanel, "LeaderboardsButton", typeof(UISprite)).GetComponent<UISprite>();
+		lOptions.QualityToggleButton = Add(lScript.optionsPanel, "QualityButton", typeof(UISprite)).GetComponent<UISprite>();
 		lScript.cinematicPanel = Add(lRoot, "CinematicPanel");
 		Add(lScript.cinematicPanel, "Header", typeof(UILabel), typeof(UILocalize));
 		lScript.cinematicPanel.SetActive(false);

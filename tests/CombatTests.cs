@@ -391,10 +391,6 @@ public class CombatTests : GameTest
 	public void WaterRayOverAPuddleSlowsOverATurboPadBoostsAndOverAHazardSpinsOut()
 	{
 		Race();
-		GameObject lHazard = SceneBuilder.Add(null, "OilHazard001", typeof(BoxCollider));
-		lHazard.layer = 14;
-		lHazard.transform.position = pArena + new Vector3(20f, -0.45f, 0f);
-		lHazard.transform.localScale = new Vector3(6f, 1f, 6f);
 		JetskiController lPlayer = Player;
 		JetskiScript lJetski = lPlayer.pJetskiScript;
 
@@ -417,7 +413,7 @@ public class CombatTests : GameTest
 		Place(lPlayer, 0f);
 		Run(2.1f);
 
-		MoveTo(lPlayer, lHazard.transform.position);
+		MoveTo(lPlayer, GameObject.Find("OilHazard001").transform.position);
 		lJetski.currentSpeed = 20f;
 		Tick();
 		Assert.Equal(JetskiController.ControllerState.HITHAZARD, lPlayer.controllerState);

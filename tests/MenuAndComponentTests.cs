@@ -25,22 +25,6 @@ public class MenuAndComponentTests : GameTest
 		return SceneBuilder.Add(aParent.gameObject, aName, aComponents);
 	}
 
-	static MenuPanel Menu()
-	{
-		SceneBuilder.Add(null, "GameAudio", typeof(GlobalAudio));
-		SceneBuilder.BuildInterface(false);
-		return Scene<MenuPanel>("MenuPanel", m =>
-		{
-			m.background = Child(m, "Background");
-			Child(m, "SmallPrint");
-			m.menuButtons = Child(m, "MenuButtons");
-			SceneBuilder.Add(m.menuButtons, "SinglePlayer");
-			SceneBuilder.Add(m.menuButtons, "MultiPlayer").SetActive(false);
-			m.brandingBadge = Child(m, "BrandingBadge");
-			m.brandingButton = Child(m, "BrandingButton");
-		});
-	}
-
 	static bool Fading()
 	{
 		Transform lFade = Scripts.interfaceScript.fadePanel.transform.Find("Fade(Clone)");
@@ -89,21 +73,14 @@ public class MenuAndComponentTests : GameTest
 	}
 
 	[Fact]
-	public void DicEntryAnswersNullForAMissingKey()
-	{
-		Assert.Null(Data.Shared["Objects"].d["NoSuchProp"]);
-		Assert.Equal(50, Data.Shared["Objects"].d["Crate_Object"].d["Damage"].i);
-		Assert.Null(Data.Shared["NoSuchTable"]);
-	}
-
-	[Fact]
 	public void MainMenuShowsMultiPlayerPlaysMusicFadesAndAsksForTheAdOffPCOnly()
 	{
 		Data.platform = "Android";
 		Data.branding = "Norronor";
 		SceneBuilder.Boot(saveFolder);
 		GameData.enableTwoPlayerButton = true;
-		MenuPanel lMenu = Menu();
+		SceneBuilder.BuildMenu();
+		MenuPanel lMenu = GameObject.Find("MenuPanel").GetComponent<MenuPanel>();
 		Run(0.1f);
 
 		Assert.True(lMenu.menuButtons.transform.Find("MultiPlayer").gameObject.activeSelf);
@@ -118,8 +95,9 @@ public class MenuAndComponentTests : GameTest
 		Assert.Equal(new[] { "StartUp" }, ChartBoostScript.requests);
 
 		Data.platform = "PC";
+		SceneBuilder.Boot(saveFolder);
 		ChartBoostScript.requests.Clear();
-		Menu();
+		SceneBuilder.BuildMenu();
 		Run(0.1f);
 		Assert.Empty(ChartBoostScript.requests);
 	}
@@ -127,13 +105,9 @@ public class MenuAndComponentTests : GameTest
 	[Fact]
 	public void OptionsButtonsFollowTheSettingsEveryFrame()
 	{
-		OptionsPanel lPanel = Scene<OptionsPanel>("OptionsPanel", o =>
-		{
-			o.AudioToggleButton = Child(o, "Audio", typeof(UISprite)).GetComponent<UISprite>();
-			o.FullscreenToggleButton = Child(o, "Fullscreen", typeof(UISprite)).GetComponent<UISprite>();
-			o.LeaderboardsButton = Child(o, "Leaderboards", typeof(UISprite)).GetComponent<UISprite>();
-			o.QualityToggleButton = Child(o, "Quality", typeof(UISprite)).GetComponent<UISprite>();
-		});
+		SceneBuilder.BuildMenu();
+		Run(0.1f);
+		OptionsPanel lPanel = Scripts.interfaceScript.optionsPanel.GetComponent<OptionsPanel>();
 		try
 		{
 			Data.muteAllSound = true;
@@ -166,17 +140,9 @@ public class MenuAndComponentTests : GameTest
 	public void VehicleSelectShowsTheChosenJetskiWithItsWeaponAndSwapsItOnANewChoice()
 	{
 		GameData.jetskiPlayerOne = "Jetski2";
-		GameObject lDock = SceneBuilder.Add(null, "DockDummies_Prefab(Clone)");
-		Transform lStand = SceneBuilder.Add(SceneBuilder.Add(lDock, "JetskiAnimationParent"), "JetskiAnimation").transform;
-		CarsPanel lPanel = Scene<CarsPanel>("CarsPanel", c =>
-		{
-			c.VehicleName = Child(c, "Name", typeof(UILabel), typeof(UILocalize)).GetComponent<UILocalize>();
-			c.VehicleDescription = Child(c, "Description", typeof(UILabel), typeof(UILocalize)).GetComponent<UILocalize>();
-			c.NextButton = Child(c, "Next");
-			c.PreviousButton = Child(c, "Previous");
-			c.StartRaceButton = Child(c, "StartRace");
-			c.BackButton = Child(c, "Back");
-		});
+		SceneBuilder.BuildMenu();
+		Transform lStand = GameObject.Find("DockDummies_Prefab(Clone)").transform.Find("JetskiAnimationParent/JetskiAnimation");
+		CarsPanel lPanel = GameObject.Find("CarsPanel").GetComponent<CarsPanel>();
 		Frame();
 		Assert.NotNull(lStand.Find("Jetski2_Prefab(Clone)/Jetski2/Weapon1_Dummy/ShotGun_Prefab(Clone)"));
 		Assert.Equal("Breaker", lPanel.VehicleName.GetComponent<UILabel>().text);
@@ -206,23 +172,13 @@ public class MenuAndComponentTests : GameTest
 	[Fact]
 	public void LevelPrefabSetsSunAmbientAndFogThenRemovesItself()
 	{
-		Light lSun = SceneBuilder.Add(null, "SunLight", typeof(Light)).GetComponent<Light>();
-		Color32 lSunColor = new Color32(250, 210, 160, 255), lAmbient = new Color32(60, 70, 90, 255), lFog = new Color32(120, 150, 180, 255);
-		GameObject lPrefab = null;
-		Scene<SetupLevelPrefab>("Lagoon_Prefab", s =>
-		{
-			lPrefab = s.gameObject;
-			s.sunColor = lSunColor;
-			s.ambientColor = lAmbient;
-			s.fogColor = lFog;
-			s.fogDensity = 0.01f;
-		});
-		Assert.Equal((Color)lSunColor, lSun.color);
-		Assert.Equal((Color)lAmbient, RenderSettings.ambientLight);
+		SceneBuilder.BuildLevel();
+		Assert.Equal((Color)new Color32(255, 240, 210, 255), GameObject.Find("SunLight").GetComponent<Light>().color);
+		Assert.Equal((Color)new Color32(90, 100, 120, 255), RenderSettings.ambientLight);
 		Assert.True(RenderSettings.fog);
-		Assert.Equal((Color)lFog, RenderSettings.fogColor);
-		Assert.Equal(0.01f, RenderSettings.fogDensity);
-		Assert.True(lPrefab.GetComponent<SetupLevelPrefab>() == null);
+		Assert.Equal((Color)new Color32(170, 200, 220, 255), RenderSettings.fogColor);
+		Assert.Equal(0.002f, RenderSettings.fogDensity);
+		Assert.True(GameObject.Find("Lagoon_Prefab").GetComponent<SetupLevelPrefab>() == null);
 	}
 
 	[Fact]

@@ -510,19 +510,17 @@ public class RaceTests : GameTest
 	{
 		Data.highDetails = false;
 		SceneBuilder.BuildLevel();
-		GameObject lWater = new GameObject("LagoonWater (Advanced)");
-		PlanarReflection lReflection = lWater.AddComponent<PlanarReflection>();
-		WaterBase lBase = lWater.AddComponent<WaterBase>();
-		lBase.sharedMaterial = (Material)Resources.Load("Water/LagoonWater_Material", typeof(Material));
-		Renderer[] lTiles = { null, null };
-		for (int i = 0; i < 2; i++) lTiles[i] = SceneBuilder.Add(lWater, "Tile" + i, typeof(WaterTile), typeof(MeshRenderer)).renderer;
 		Step();
-
+		GameObject lWater = GameObject.Find("LagoonWater (Advanced)");
+		PlanarReflection lReflection = lWater.GetComponent<PlanarReflection>();
+		WaterTile[] lTiles = lWater.GetComponentsInChildren<WaterTile>();
+		Assert.True(lTiles.Length >= 2);
 		Assert.False(lReflection.enabled);
-		foreach (Renderer lTile in lTiles) Assert.Equal("LagoonWaterSimple_Material", lTile.sharedMaterial.name);
+		foreach (WaterTile lTile in lTiles) Assert.Equal("LagoonWaterSimple_Material", lTile.renderer.sharedMaterial.name);
 
-		TrackData.SetupLevelAdvancedWater();
+		Data.highDetails = true;
+		Options.SetVisuals();
 		Assert.True(lReflection.enabled);
-		foreach (Renderer lTile in lTiles) Assert.Same(lBase.sharedMaterial, lTile.sharedMaterial);
+		foreach (WaterTile lTile in lTiles) Assert.Same(lWater.GetComponent<WaterBase>().sharedMaterial, lTile.renderer.sharedMaterial);
 	}
 }
