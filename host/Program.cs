@@ -37,7 +37,9 @@ public static class Program
 		JetskiController lPlayer = null;
 		while (Time.time < pTimeLimit && (lPlayer == null || !lPlayer.isFinished))
 		{
+			string lItems = ItemsHeld(lPlayer);
 			SceneBuilder.SteerPlayer();
+			PressButtons(lPlayer);
 			Engine.Tick(SceneBuilder.frameTime);
 			lPlayer = GameData.playerData[0].playerController;
 
@@ -52,8 +54,13 @@ public static class Program
 				foreach (JetskiScript lJetski in TrackData.jetskiList)
 				{
 					JetskiController c = lJetski.controller;
-					Console.WriteLine(string.Format("  {0,-7} lap {1} place {2} speed {3,5:0.0}", c.controllerName, c.laps, c.racePosition, lJetski.currentSpeed));
+					Console.WriteLine(string.Format("  {0,-7} lap {1} place {2} speed {3,5:0.0} health {4,3:0}", c.controllerName, c.laps, c.racePosition, lJetski.currentSpeed, c.health));
 				}
+				Console.WriteLine("  player's items:" + ItemsHeld(lPlayer));
+			}
+			else if (ItemsHeld(lPlayer) != lItems)
+			{
+				Console.WriteLine("  player's items:" + ItemsHeld(lPlayer));
 			}
 		}
 
@@ -62,5 +69,25 @@ public static class Program
 		int lPlace = 1;
 		foreach (var lFinished in GameData.finishList)
 			Console.WriteLine(string.Format("  {0}. {1,-7} {2}", lPlace++, lFinished.Value.controllerName, GenericFunctionsScript.ConvertTimeToStringMSS(lFinished.Key)));
+	}
+
+	/// <summary>
+	/// The player's thumbs on the HUD, as NGUI reports them (OnPress to the button touched): the shoot
+	/// button held through the race, the item button pressed and released in turn while an item is held.
+	/// </summary>
+	static void PressButtons(JetskiController aPlayer)
+	{
+		if (aPlayer == null || Scripts.levelScript.levelState != LevelScript.gameState.RACE) return;
+		Transform lControls = Scripts.interfacePanel.touchControls.transform;
+		if (GameData.touchPrimaryFire == 0f) lControls.Find("ForwardShootButton").SendMessage("OnPress", true);
+		if (aPlayer.items.Count > 0) lControls.Find("ForwardItemButton").SendMessage("OnPress", GameData.touchSecondaryFire == 0f);
+	}
+
+	/// <summary>The player's items with their counts, " none" when there are none.</summary>
+	static string ItemsHeld(JetskiController aPlayer)
+	{
+		string lItems = "";
+		for (int i = 0; aPlayer != null && i < aPlayer.items.Count; i++) lItems += " " + aPlayer.items[i] + " x" + aPlayer.itemsCount[i];
+		return lItems == "" ? " none" : lItems;
 	}
 }

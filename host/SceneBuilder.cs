@@ -232,8 +232,9 @@ public static class SceneBuilder
 		lHud.healthBarRedSprite = lHud.healthBarRed.GetComponent<UISprite>();
 		lHud.healthBarRedTweenAlpha = lHud.healthBarRed.GetComponent<TweenAlpha>();
 		lHud.touchControls = Add(lPanel, "TouchControls");
-		Add(Add(lHud.touchControls, "ForwardShootButton"), "WeaponIcon", typeof(UISprite));
-		Add(lHud.touchControls, "ForwardItemButton");
+		GameObject lShoot = Add(lHud.touchControls, "ForwardShootButton", typeof(TouchFireButton));
+		Add(lShoot, "WeaponIcon", typeof(UISprite));
+		Add(lHud.touchControls, "ForwardItemButton", typeof(TouchFireButton)).GetComponent<TouchFireButton>().secondaryFire = true;
 	}
 
 	/// <summary>What the first player's HUD countdown shows: "3", "2", "1", "Go" or nothing.</summary>

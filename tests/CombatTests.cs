@@ -30,6 +30,12 @@ public class CombatTests : GameTest
 		MoveTo(aRacer, pArena + new Vector3(anAhead, 0f, aSide));
 	}
 
+	/// <summary>A HUD touch button pressed or let go, as NGUI reports it.</summary>
+	static void Press(string aButton, bool aPressed)
+	{
+		Scripts.interfacePanel.touchControls.transform.Find(aButton).SendMessage("OnPress", aPressed);
+	}
+
 	static int Medal(int anId)
 	{
 		DicEntry lEntry;
@@ -82,7 +88,7 @@ public class CombatTests : GameTest
 			Place(lPlayer, 0f);
 			Place(lRival, 5f);
 			int lHits = Medal(5);
-			GameData.touchPrimaryFire = 1f;
+			Press("ForwardShootButton", true);
 			Tick();
 			Assert.True(lRival.health < 100f, lJetski);
 			Assert.True(Medal(5) > lHits, lJetski);
@@ -90,13 +96,18 @@ public class CombatTests : GameTest
 			Place(lRival, 0f, 8f);
 			GameObject lCrate = GameObject.Find("Crate_Object");
 			lCrate.transform.position = lPlayer.pJetskiScript.weapon.transform.position + Vector3.right * 5f;
-			GameData.touchPrimaryFire = 0f;
+			Press("ForwardShootButton", false);
 			Tick();
-			GameData.touchPrimaryFire = 1f;
+			Press("ForwardShootButton", true);
 			Tick();
 			Tick();
 			Assert.True(lCrate == null, lJetski);
-			GameData.touchPrimaryFire = 0f;
+
+			Press("ForwardShootButton", false);
+			Place(lRival, 5f);
+			float lHealth = lRival.health;
+			Run(0.5f);
+			Assert.Equal(lHealth, lRival.health);
 		}
 	}
 
@@ -231,15 +242,15 @@ public class CombatTests : GameTest
 		Place(lPlayer, 0f);
 		lPlayer.items.AddRange(new[] { "Rockets", "Nitro" });
 		lPlayer.itemsCount.AddRange(new[] { 2, 1 });
-		GameData.touchSecondaryFire = 1f;
+		Press("ForwardItemButton", true);
 		Tick();
 		Tick();
 		Assert.StartsWith("Rocket", ItemManager.itemHolder.transform.GetChild(0).name);
 		Assert.Equal(new[] { "Rockets", "Nitro" }, lPlayer.items);
 		Assert.Equal(new[] { 1, 1 }, lPlayer.itemsCount);
-		GameData.touchSecondaryFire = 0f;
+		Press("ForwardItemButton", false);
 		Tick();
-		GameData.touchSecondaryFire = 1f;
+		Press("ForwardItemButton", true);
 		Tick();
 		Assert.Equal(new[] { "Nitro" }, lPlayer.items);
 		Assert.Equal(new[] { 1 }, lPlayer.itemsCount);
@@ -253,21 +264,21 @@ public class CombatTests : GameTest
 		Place(lPlayer, 0f);
 		lPlayer.items.AddRange(new[] { "StrikerLauncher", "Nitro" });
 		lPlayer.itemsCount.AddRange(new[] { 3, 1 });
-		GameData.touchSecondaryFire = 1f;
+		Press("ForwardItemButton", true);
 		Run(0.5f);
 		Assert.Equal(new[] { "Nitro" }, lPlayer.items);
 		Assert.Equal(new[] { 1 }, lPlayer.itemsCount);
 
 		lPlayer.hitItemRocket();
-		GameData.touchSecondaryFire = 0f;
+		Press("ForwardItemButton", false);
 		Tick();
-		GameData.touchSecondaryFire = 1f;
+		Press("ForwardItemButton", true);
 		Tick();
 		Assert.Equal(new[] { 1 }, lPlayer.itemsCount);
 		Run(2.1f);
-		GameData.touchSecondaryFire = 0f;
+		Press("ForwardItemButton", false);
 		Tick();
-		GameData.touchSecondaryFire = 1f;
+		Press("ForwardItemButton", true);
 		Tick();
 		Assert.Empty(lPlayer.items);
 		Assert.Empty(lPlayer.itemsCount);

@@ -438,10 +438,12 @@ public class MenuAndComponentTests : GameTest
 		Assert.True(lJoystick.gameObject.activeSelf && lJoystick.enabled && lJoystick.enable);
 
 		typeof(GameData).GetField("pAvoidStartUpPauseAndroid", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
-		GameData.OnApplicationPause(false);
-		GameData.OnApplicationPause(true);
+		Application.LoadLevel("Level");
+		Frame();
+		Engine.ApplicationPause(false);
+		Engine.ApplicationPause(true);
 		Assert.Empty(ChartBoostScript.requests);
-		GameData.OnApplicationPause(false);
+		Engine.ApplicationPause(false);
 		Assert.Equal(new[] { "StartFromDock" }, ChartBoostScript.requests);
 	}
 }

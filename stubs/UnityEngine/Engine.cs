@@ -44,6 +44,16 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
+        /// <summary>The system's pause or resume: OnApplicationPause to every active script.</summary>
+        public static void ApplicationPause(bool aPaused)
+        {
+            foreach (MonoBehaviour lBehaviour in Live())
+            {
+                MethodInfo lMethod = FindMethod(lBehaviour.GetType(), "OnApplicationPause");
+                if (lMethod != null && lMethod.GetParameters().Length == 1) Call(lBehaviour, lMethod, new object[] { aPaused });
+            }
+        }
+
         /// <summary>Empties the scene and resets time, input and the loaded level.</summary>
         public static void Reset()
         {
