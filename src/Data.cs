@@ -63,11 +63,6 @@ public static class Data
 
 	private static string LoadText(string aPath)
 	{
-		TextAsset pAsset = Resources.Load(aPath, typeof(TextAsset)) as TextAsset;
-		if(pAsset == null)
-		{
-			throw new FileNotFoundException("Data: missing TextAsset Resources/" + aPath);
-		}
-		return pAsset.text;
+		return ((TextAsset)Resources.Load(aPath, typeof(TextAsset))).text;
 	}
 }

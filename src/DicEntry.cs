@@ -13,7 +13,7 @@ public class DicEntry
 {
 	private enum Kind { OBJECT, LIST, STRING, INT, FLOAT, BOOL }
 
-	private Kind kind = Kind.STRING;
+	private Kind pKind = Kind.STRING;
 	public DicDictionary d = null;
 	public List<DicEntry> l = null;
 	public string s = null;
@@ -27,17 +27,16 @@ public class DicEntry
 
 	public DicEntry(string aString)
 	{
-		kind = Kind.STRING;
+		pKind = Kind.STRING;
 		s = aString;
 	}
 
 	/// <summary>
-	/// An int entry (f holds the same value). A parameterless entry is a string entry until its
-	/// kind is set, so set kind when filling one by hand.
+	/// An int entry (f holds the same value).
 	/// </summary>
 	public DicEntry(int aInt)
 	{
-		kind = Kind.INT;
+		pKind = Kind.INT;
 		i = aInt;
 		f = aInt;
 	}
@@ -73,7 +72,7 @@ public class DicEntry
 		switch(aElement.ValueKind)
 		{
 			case JsonValueKind.Object:
-				pEntry.kind = Kind.OBJECT;
+				pEntry.pKind = Kind.OBJECT;
 				pEntry.d = new DicDictionary();
 				foreach(JsonProperty pProperty in aElement.EnumerateObject())
 				{
@@ -81,7 +80,7 @@ public class DicEntry
 				}
 				break;
 			case JsonValueKind.Array:
-				pEntry.kind = Kind.LIST;
+				pEntry.pKind = Kind.LIST;
 				pEntry.l = new List<DicEntry>();
 				foreach(JsonElement pItem in aElement.EnumerateArray())
 				{
@@ -92,7 +91,7 @@ public class DicEntry
 				// "3" is an int, "3.0" or "3e0" a float; both fill f and i.
 				string pRaw = aElement.GetRawText();
 				bool pIsInt = pRaw.IndexOfAny(new char[] { '.', 'e', 'E' }) < 0 && aElement.TryGetInt32(out pEntry.i);
-				pEntry.kind = pIsInt ? Kind.INT : Kind.FLOAT;
+				pEntry.pKind = pIsInt ? Kind.INT : Kind.FLOAT;
 				pEntry.f = aElement.GetSingle();
 				if(!pIsInt)
 				{
@@ -101,7 +100,7 @@ public class DicEntry
 				break;
 			case JsonValueKind.True:
 			case JsonValueKind.False:
-				pEntry.kind = Kind.BOOL;
+				pEntry.pKind = Kind.BOOL;
 				pEntry.b = aElement.GetBoolean();
 				break;
 			case JsonValueKind.String:
@@ -114,7 +113,7 @@ public class DicEntry
 
 	private void Write(Utf8JsonWriter aWriter)
 	{
-		switch(kind)
+		switch(pKind)
 		{
 			case Kind.OBJECT:
 				aWriter.WriteStartObject();

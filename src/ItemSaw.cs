@@ -77,8 +77,8 @@ public class ItemSaw : MonoBehaviour
                     {
                         Scripts.medalsManager.UpdateMedal(5, 1);
                     }
-                    skiScript.controller.hitGeneric(TrackData.WeaponDamageSaw);
                 }
+                skiScript.controller.hitGeneric(TrackData.WeaponDamageSaw);
 
                 if (Scripts.levelScript.levelState != LevelScript.gameState.FINISHED)
                 {

@@ -11,6 +11,8 @@ public class LevelScript : MonoBehaviour {
 	public gameState levelState = gameState.IDLE;
 	public bool levelLoaded = false;
 	
+	private int pRankedFrame = -1;
+	
 	/// <summary>
 	/// Registered in Awake so every script started by the level can read the state.
 	/// </summary>
@@ -52,36 +54,34 @@ public class LevelScript : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// 1-based race position. Finished racers come first in finish order (finishList is sorted by
-	/// race time); the others follow by laps plus progression, higher first. An equal distance
-	/// goes to the racer earlier in jetskiList, so no two racers share a place.
+	/// 1-based race position, from the field ranked once a frame into GameData.kartPosition, so
+	/// every racer asking in a frame sees the same ranking. Finished racers come first in finish
+	/// order (finishList is sorted by race time); the others follow by laps plus progression, higher
+	/// first. An equal distance goes to the racer earlier in jetskiList, so no two racers share a place.
 	/// </summary>
 	public int FindPositionOfKartController (JetskiController aController) {
-		int lPosition = 1;
-		foreach (JetskiController lFinished in GameData.finishList.Values) {
-			if (lFinished == aController) {
-				return lPosition;
-			}
-			lPosition++;
-		}
-		
-		float lDistance = aController.laps + aController.trackProgression;
-		bool lBeforeController = true;
-		foreach (JetskiScript lJetski in TrackData.jetskiList) {
-			JetskiController lOther = lJetski.controller;
-			if (lOther == aController) {
-				lBeforeController = false;
-				continue;
-			}
-			if (lOther.isFinished) {
-				continue;
-			}
-			float lOtherDistance = lOther.laps + lOther.trackProgression;
-			if (lOtherDistance > lDistance || (lOtherDistance == lDistance && lBeforeController)) {
-				lPosition++;
+		if (pRankedFrame != Time.frameCount) {
+			pRankedFrame = Time.frameCount;
+			GameData.kartPosition.Clear();
+			GameData.kartPosition.AddRange(GameData.finishList.Values);
+			int lFinished = GameData.kartPosition.Count;
+			foreach (JetskiScript lJetski in TrackData.jetskiList) {
+				JetskiController lRacer = lJetski.controller;
+				if (lRacer.isFinished) {
+					continue;
+				}
+				int lIndex = lFinished;
+				while (lIndex < GameData.kartPosition.Count && Distance(GameData.kartPosition[lIndex]) >= Distance(lRacer)) {
+					lIndex++;
+				}
+				GameData.kartPosition.Insert(lIndex, lRacer);
 			}
 		}
-		return lPosition;
+		return GameData.kartPosition.IndexOf(aController) + 1;
+	}
+	
+	private static float Distance (JetskiController aController) {
+		return aController.laps + aController.trackProgression;
 	}
 	
 	public void FinishRace (int aPlayer) {

@@ -4,9 +4,6 @@ public class Medals
 	public enum Name
 	{
 		FIRST = 0,				// tracks finished first
-		BEINGDAMAGED = 1,		// times the player was hit
-		PICKUPITEMS = 4,		// item pickups collected
-		HITRIVALS = 5,			// hits on rival jetskis
-		HITTURBOPADS = 6		// turbo pads driven over
+		BEINGDAMAGED = 1		// times the player was hit
 	}
 }

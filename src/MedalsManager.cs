@@ -5,6 +5,7 @@ public class MedalsManager : MedalsBaseManager
 {
 	/// <summary>
 	/// Adds anAmount to the medal's entry, keyed by the medal id as a string; a missing entry starts at zero.
+	/// FIRST is passed the number of tracks won so far, which is its progress as it stands.
 	/// </summary>
 	public override void UpdateMedal(int aMedal, int anAmount)
 	{
@@ -15,7 +16,14 @@ public class MedalsManager : MedalsBaseManager
 			lEntry = new DicEntry(0);
 			GameData.medalProgression[lKey] = lEntry;
 		}
-		lEntry.i += anAmount;
+		if(aMedal == Medal.FIRST)
+		{
+			lEntry.i = anAmount;
+		}
+		else
+		{
+			lEntry.i += anAmount;
+		}
 		lEntry.f = lEntry.i;
 	}
 }

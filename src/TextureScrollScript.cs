@@ -11,11 +11,6 @@ public class TextureScrollScript : MonoBehaviour {
 	private Material pMaterial;
 	
 	void Start () {
-		// A "Turbo" object may be a bare trigger with nothing to draw.
-		if (renderer == null) {
-			enabled = false;
-			return;
-		}
 		pMaterial = renderer.material;
 	}
 	

@@ -144,7 +144,7 @@ public class TrackManager
 			Debug.Log("Build Player Two");
 			pPrefab.name = "Jetski"+aCharacter;
 			// initialize as last
-			pPrefab.GetComponent<JetskiScript>().Initialize(aCharacter, "AI", 2, aCar);
+			pPrefab.GetComponent<JetskiScript>().Initialize(aCharacter, "Player", 2, aCar);
 			// create new camera
 			CameraManager.AddCamera();
 			CameraManager.cameraList[1].GetComponent<CameraScript>().SetupCamera(pPrefab, "Kart", 2);

@@ -190,6 +190,11 @@ public class CombatTests : GameTest
 		Assert.Equal(TrackData.WeaponDamageSaw, Hurt(lRival, 1f));
 		Run(0.3f);
 		Assert.Equal(0f, Hurt(lRival, 1f));
+
+		// A rival's saw hurts the player.
+		Place(lRival, 0f);
+		lRival.equipItemSaw();
+		Assert.Equal(TrackData.WeaponDamageSaw, Hurt(lPlayer, 1f));
 	}
 
 	[Fact]

@@ -226,6 +226,8 @@ public class MenuAndComponentTests : GameTest
 	{
 		Transform lLook = SceneBuilder.Add(null, "Look", typeof(MouseLook)).transform;
 		Transform lLook2 = SceneBuilder.Add(null, "Look2", typeof(MouseLook2)).transform;
+		Transform lTurn = SceneBuilder.Add(null, "Turn", typeof(MouseLook)).transform;
+		lTurn.GetComponent<MouseLook>().axes = MouseLook.RotationAxes.MouseX;
 		GameData.sensitivity = 5f;
 		Input.SetAxis("Mouse X", 2f);
 		Input.SetAxis("Mouse Y", 5f);
@@ -235,6 +237,7 @@ public class MenuAndComponentTests : GameTest
 			for (int i = 0; i < 3; i++) Frame();
 			Near(Quaternion.Euler(-60f, 30f, 0f), lLook.localRotation);
 			Near(Quaternion.Euler(-60f, 30f, 0f), lLook2.localRotation);
+			Near(Quaternion.Euler(0f, 30f, 0f), lTurn.localRotation);
 
 			GameData.invertMouse = true;
 			Frame();
@@ -253,12 +256,26 @@ public class MenuAndComponentTests : GameTest
 	}
 
 	[Fact]
-	public void TestCharacterFallsUnderItsOwnGravity()
+	public void TestCharacterFallsUnderItsOwnGravityWalksAndJumpsWhenGrounded()
 	{
 		GameObject lCharacter = SceneBuilder.Add(null, "Character", typeof(CharacterControllerTestScript));
 		Run(1f);
 		Assert.False(lCharacter.rigidbody.useGravity);
 		Assert.InRange(lCharacter.transform.position.y, -6f, -4f);
+
+		// Standing on the ground, as the physics contact reports it.
+		lCharacter.rigidbody.velocity = Vector3.zero;
+		Input.SetAxis("Vertical", 1f);
+		lCharacter.SendMessage("OnCollisionStay");
+		Frame();
+		Frame();
+		Assert.Equal(10f, lCharacter.rigidbody.velocity.z, 3);
+		Input.SetAxis("Jump", 1f);
+		Frame();
+		Assert.True(lCharacter.rigidbody.velocity.y < 0f);
+		lCharacter.SendMessage("OnCollisionStay");
+		Frame();
+		Assert.InRange(lCharacter.rigidbody.velocity.y, 5f, 6.4f);
 	}
 
 	[Fact]

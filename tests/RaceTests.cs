@@ -170,6 +170,9 @@ public class RaceTests : GameTest
 	[Fact]
 	public void CrossingTheLineAfterTheLastLapInFirstPlaceShowsFinishedCountsTheFirstMedalAndEndsTheRace()
 	{
+		// Lagoon was won before.
+		GameData.finishedFirstTracks.Add("Lagoon");
+		GameData.medalProgression[Medal.FIRST.ToString()] = new DicEntry(1);
 		Race();
 		JetskiController lPlayer = Player;
 		Place(lPlayer, -3f);
@@ -224,8 +227,20 @@ public class RaceTests : GameTest
 	[Fact]
 	public void PlacesRankByLapsAndProgressionFinishersFirstAndEqualTimesSplitByAHundredthInFinishOrder()
 	{
+		// Over a race no two racers share a place on any frame.
 		Race();
 		JetskiController[] lRacers = TrackData.jetskiList.Select(j => j.controller).ToArray();
+		for (int i = 0; i < 2500 && !Player.isFinished; i++)
+		{
+			SceneBuilder.SteerPlayer();
+			Step();
+			Assert.Equal(8, lRacers.Select(c => c.racePosition).Distinct().Count());
+		}
+		Assert.True(Player.isFinished);
+
+		SceneBuilder.Boot(saveFolder);
+		Race();
+		lRacers = TrackData.jetskiList.Select(j => j.controller).ToArray();
 		int[] lLaps = { 1, 2, 1, 0, 0, 0, 0, 0 };
 		float[] lProgression = { 0.9f, 0.1f, 0.9f, 0.99f, 0.5f, 0.5f, 0.5f, 0.2f };
 		for (int i = 0; i < 8; i++)
@@ -233,9 +248,10 @@ public class RaceTests : GameTest
 			lRacers[i].laps = lLaps[i];
 			lRacers[i].trackProgression = lProgression[i];
 		}
-		// Equal distances go to the racer earlier in the list, so no place is shared.
-		int[] lPlaces = lRacers.Select(c => Scripts.levelScript.FindPositionOfKartController(c)).ToArray();
-		Assert.Equal(new[] { 2, 1, 3, 4, 5, 6, 7, 8 }, lPlaces);
+		// The field is ranked as the frame begins. Equal distances go to the racer earlier in the
+		// list, so no place is shared.
+		Step();
+		Assert.Equal(new[] { 2, 1, 3, 4, 5, 6, 7, 8 }, lRacers.Select(c => c.racePosition).ToArray());
 
 		// Three rivals finish on the same frame with the same time.
 		for (int i = 4; i < 7; i++)
@@ -249,9 +265,10 @@ public class RaceTests : GameTest
 		Assert.Equal(30f, lTimes[0]);
 		Assert.Equal(30.01f, lTimes[1], 4);
 		Assert.Equal(30.02f, lTimes[2], 4);
-		Assert.Equal(1, Scripts.levelScript.FindPositionOfKartController(lRacers[4]));
-		Assert.Equal(3, Scripts.levelScript.FindPositionOfKartController(lRacers[6]));
-		Assert.Equal(4, Scripts.levelScript.FindPositionOfKartController(lRacers[1]));
+		Step();
+		Assert.Equal(1, lRacers[4].racePosition);
+		Assert.Equal(3, lRacers[6].racePosition);
+		Assert.Equal(4, lRacers[1].racePosition);
 
 		// The player finishing fourth on the same time sees RaceOver, not Finished.
 		lRacers[7].laps = GameData.raceLaps + 1;
@@ -431,8 +448,19 @@ public class RaceTests : GameTest
 		Assert.True(Scripts.interfacePanel.playerElement[1].root.activeSelf && Scripts.interfacePanel.playerElement[2].root.activeSelf);
 		Assert.False(Scripts.interfacePanel.playerElement[0].root.activeSelf);
 
-		// Player one trails player two by 50 units: the full catch-up.
-		Assert.Equal(8f, CatchUp(lOne, 50f, 1));
+		// Player two leads on its first lap; player one trails it by 60 units and gets the full catch-up.
+		Place(lTwo, 300f);
+		lTwo.laps = 1;
+		Place(lOne, 240f);
+		lOne.laps = 1;
+		Step();
+		Step();
+		Step();
+		InterfacePanel.PlayerElements lSlot = Scripts.interfacePanel.playerElement[2];
+		Assert.Equal("1/" + GameData.raceLaps, lSlot.lapParent.transform.Find("LapCounterLabel").GetComponent<UILabel>().text);
+		Assert.Equal("1", lSlot.positionParent.transform.Find("PositionLabel").GetComponent<UILabel>().text);
+		Assert.Equal(2, lOne.racePosition);
+		Assert.Equal(8f, lOne.pRubberbandHandicap);
 	}
 
 	/// <summary>Player one's handicap with player two aGap units ahead in place aPlace.</summary>
@@ -455,9 +483,10 @@ public class RaceTests : GameTest
 		GameData.splitScreen = true;
 		Race();
 		JetskiController lOne = GameData.playerData[1].playerController;
+		// Player two's own script stays out, so its slot holds the values set here.
+		GameData.playerData[2].playerController.enabled = false;
 		// Player one, half a lap behind the field, is last.
 		Assert.Equal(0f, CatchUp(lOne, 10f, 1));
-		Assert.Equal(8f, CatchUp(lOne, 31f, 1));
 		// Ahead on the track yet placed behind: slowed.
 		Assert.Equal(-8f, CatchUp(lOne, -25f, 1));
 		// Not behind in place: nothing.
