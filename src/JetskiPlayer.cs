@@ -147,8 +147,17 @@ public class JetskiPlayer : JetskiController
 		}
 		else
 		{
-			inputHorAxis = GameData.easyJoystick.JoystickAxis.x;
-			inputVerAxis = GameData.easyJoystick.JoystickAxis.y;
+			// Split-screen players steer with their own axes; the single player has the touch joystick.
+			if(GameData.splitScreen)
+			{
+				inputHorAxis = Input.GetAxis(playerInputHorizontalAxis);
+				inputVerAxis = Input.GetAxis(playerInputVerticalAxis);
+			}
+			else
+			{
+				inputHorAxis = GameData.easyJoystick.JoystickAxis.x;
+				inputVerAxis = GameData.easyJoystick.JoystickAxis.y;
+			}
 			// Any forward joystick tilt, or a touch-forward press, gives full throttle. Reverse
 			// keeps its analog value.
 			if(inputVerAxis > 0f)
@@ -266,8 +275,12 @@ public class JetskiPlayer : JetskiController
         if(Scripts.levelScript.levelState != LevelScript.gameState.RACE)
             return;
 
+        // Split-screen players fire with their own axes; the single player has the HUD buttons.
+        float lPrimaryFire = GameData.splitScreen ? Input.GetAxis(playerInputPrimaryFireAxis) : GameData.touchPrimaryFire;
+        float lSecondaryFire = GameData.splitScreen ? Input.GetAxis(playerInputSecondaryFireAxis) : GameData.touchSecondaryFire;
+
         // Releasing secondary fire rearms single-shot items, so each press uses one charge.
-        if(GameData.touchSecondaryFire <= 0f)
+        if(lSecondaryFire <= 0f)
             playerInputUsePressed = false;
 
 
@@ -288,7 +301,7 @@ public class JetskiPlayer : JetskiController
             }
         }
 
-        if(pPlayerItemUseDelay < 0f && playerInputUsePressed == false && items.Count > 0 && GameData.touchSecondaryFire > 0f)
+        if(pPlayerItemUseDelay < 0f && playerInputUsePressed == false && items.Count > 0 && lSecondaryFire > 0f)
         {
             playerInputUsePressed = true;
             switch(items[0])
@@ -363,19 +376,19 @@ public class JetskiPlayer : JetskiController
 
         // The minigun loop sound stops only once the fire cooldown has expired and the trigger is
         // released.
-        if(pPrimaryFireTime < 0f && pMiniGunAudioLoop != null && GameData.touchPrimaryFire == 0f)
+        if(pPrimaryFireTime < 0f && pMiniGunAudioLoop != null && lPrimaryFire == 0f)
         {
             Destroy(pMiniGunAudioLoop);
         }
 
-        if(GameData.touchPrimaryFire == 0f)
+        if(lPrimaryFire == 0f)
         {
             pPrimaryWeaponInputDepressed = true;
         }
 
         // The primary weapon fires when its cooldown expires while held, or on a fresh press
         // regardless of cooldown, so repeated tapping can fire faster than the delay allows.
-        if((GameData.touchPrimaryFire > 0f && pPrimaryFireTime < 0f) || (GameData.touchPrimaryFire > 0f && pPrimaryWeaponInputDepressed))
+        if((lPrimaryFire > 0f && pPrimaryFireTime < 0f) || (lPrimaryFire > 0f && pPrimaryWeaponInputDepressed))
         {
             pPrimaryFireTime = pPrimaryFireDelay;
             pPrimaryWeaponInputDepressed = false;

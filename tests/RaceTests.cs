@@ -461,6 +461,23 @@ public class RaceTests : GameTest
 		Assert.Equal("1", lSlot.positionParent.transform.Find("PositionLabel").GetComponent<UILabel>().text);
 		Assert.Equal(2, lOne.racePosition);
 		Assert.Equal(8f, lOne.pRubberbandHandicap);
+
+		// Each player has its own axes: player two's throttle, steering and trigger leave player one be.
+		Place(lOne, 100f);
+		Place(lTwo, 200f);
+		Vector3 lOneAt = lOne.transform.position, lTwoAt = lTwo.transform.position;
+		Vector3 lTwoForward = lTwo.transform.forward;
+		Input.SetAxis("VerticalPlayer2", 1f);
+		Input.SetAxis("HorizontalPlayer2", 1f);
+		Run(1f);
+		Assert.True(Flat(lTwo.transform.position - lTwoAt).magnitude > 3f);
+		Assert.True(Vector3.Angle(Flat(lTwo.transform.forward), Flat(lTwoForward)) > 10f);
+		Assert.True(Flat(lOne.transform.position - lOneAt).magnitude < 1f);
+		Input.SetAxis("PrimaryFirePlayer2", 1f);
+		Step();
+		ItemBullet[] lBullets = ItemManager.itemHolder.GetComponentsInChildren<ItemBullet>();
+		Assert.Contains(lBullets, b => b.originController == lTwo.controllerName);
+		Assert.DoesNotContain(lBullets, b => b.originController == lOne.controllerName);
 	}
 
 	/// <summary>Player one's handicap with player two aGap units ahead in place aPlace.</summary>
