@@ -62,7 +62,8 @@ public static class SceneBuilder
 
 	/// <summary>
 	/// The Level scene: water, island and walls, the path, the start grid, the track's props and
-	/// dummies, the audio object and the interface. LevelScript comes last, as the scene's start.
+	/// dummies, the audio object, the track manager and the interface. LevelScript comes last, as
+	/// the scene's start.
 	/// </summary>
 	public static void BuildLevel()
 	{
@@ -115,6 +116,7 @@ public static class SceneBuilder
 		Add(lDummies, "CameraTV1Dummy").transform.position = new Vector3(0f, waterLevel, -pRadius);
 
 		Add(null, "GameAudio", typeof(GlobalAudio));
+		Add(null, "TrackManager", typeof(TrackManager));
 		BuildInterface(true);
 		Add(null, "Level", typeof(LevelScript));
 	}

@@ -65,6 +65,10 @@ public class Blink : MonoBehaviour
 				sprite.enabled = true;	
 			}
 		}
+		if(deactivateWhenDone)
+		{
+			gameObject.SetActive(false);
+		}
     }
 	
 	void OnDisable()

@@ -22,7 +22,7 @@ public class CharacterControllerTestScript : MonoBehaviour
 		rigidbody.useGravity = false;
 	}
 	
-	void Update ()
+	void FixedUpdate ()
 	{
         if (grounded) {
 			// calculate how fast we should be moving
@@ -49,8 +49,8 @@ public class CharacterControllerTestScript : MonoBehaviour
 		// midair
 		// We apply gravity manually for more tuning control
 		rigidbody.AddForce(new Vector3 (0, -gravity * rigidbody.mass, 0));
-		// Reset every frame and set again by OnCollisionStay, so grounded reflects contact in the
-		// last physics step.
+		// Reset every physics step and set again by OnCollisionStay, so grounded reflects contact
+		// in the last one.
 		grounded = false;
 	}
 	

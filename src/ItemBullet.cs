@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Hitscan bullet: each frame it raycasts one step ahead and jumps pSpeed units, living for at most
-/// 3 seconds.
+/// Hitscan bullet: each frame it raycasts one step ahead and jumps that step (pSpeed units a
+/// second), living for at most 3 seconds.
 /// </summary>
 public class ItemBullet : MonoBehaviour
 {
     private GameObject pRoot;
-    private float pSpeed = 6.5f;
+    private float pSpeed = 325.0f;
     private float pLifetime = 3.0f;
 
     public string originController = "NotSet";
@@ -18,9 +18,10 @@ public class ItemBullet : MonoBehaviour
         // Layer 13 is set before the raycast; it is set again at 265.
         pRoot.layer = 13;
 
-        // Spawns 1.35 steps ahead (about 8.8 units at speed 6.5), while the first hit check below
-        // starts from the muzzle, so close targets can still be hit.
-        transform.position = aSpawnPosition + aDirection * pSpeed * 1.35f;
+        // Spawns 1.35 steps ahead (about 8.8 units at 50 frames a second), while the first hit
+        // check below covers the way there from the muzzle, so close targets can still be hit.
+        float lStep = pSpeed * Time.deltaTime * 1.35f;
+        transform.position = aSpawnPosition + aDirection * lStep;
         transform.forward = aDirection;
 
         ItemManager.itemRocketCount++;
@@ -30,7 +31,7 @@ public class ItemBullet : MonoBehaviour
 
         RaycastHit hit;
         // Mask 3073 covers layers 0, 10 and 11; the bullet's own layer 13 is left out.
-        if (Physics.Raycast(new Ray(aSpawnPosition, transform.forward), out hit, pSpeed, 3073))
+        if (Physics.Raycast(new Ray(aSpawnPosition, transform.forward), out hit, lStep, 3073))
         {
             JetskiScript lSki = hit.collider.gameObject.GetComponent<JetskiScript>();
 
@@ -78,9 +79,11 @@ public class ItemBullet : MonoBehaviour
 
         if (Data.pause) return;
 
+        float lStep = pSpeed * Time.deltaTime;
+
         //Raycast forward
         RaycastHit hit;
-        if (Physics.Raycast(new Ray(transform.position, transform.forward), out hit, pSpeed, 3073))
+        if (Physics.Raycast(new Ray(transform.position, transform.forward), out hit, lStep, 3073))
         {
             JetskiScript lSki = hit.collider.gameObject.GetComponent<JetskiScript>();
 
@@ -109,7 +112,7 @@ public class ItemBullet : MonoBehaviour
         }
 
         //Movement
-        transform.position = transform.position + transform.forward * pSpeed;
+        transform.position = transform.position + transform.forward * lStep;
     }
 
     void OnCollisionEnter(Collision collision)

@@ -1,15 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Rocket that raycasts one step ahead each frame and moves pSpeed units, exploding on its first
-/// hit or after 3 seconds.
+/// Rocket that raycasts one step ahead each frame and moves that step (pSpeed units a second),
+/// exploding on its first hit or after 3 seconds.
 /// </summary>
 public class ItemRocket : MonoBehaviour
 {
     private GameObject pRoot;
     private GameObject pRocket;
     private GameObject pRocketTrail;
-    private float pSpeed = 4.0f;
+    private float pSpeed = 200.0f;
     private float pLifetime = 3.0f;
 
     public string originController = "NotSet";
@@ -49,6 +49,8 @@ public class ItemRocket : MonoBehaviour
     {
         if (Data.pause) return;
 
+        float lStep = pSpeed * Time.deltaTime;
+
         //Raycast forward
         Ray lRay;
         lRay = new Ray();
@@ -57,7 +59,7 @@ public class ItemRocket : MonoBehaviour
         RaycastHit lHit;
         // Same mask as the bullet (layers 0, 10 and 11). Every hit explodes; a jetski hit only
         // adds the medal check, and damage comes from the area damage.
-        if (Physics.Raycast(lRay, out lHit, pSpeed, 3073))
+        if (Physics.Raycast(lRay, out lHit, lStep, 3073))
         {
             Debug.DrawLine(lRay.origin, lHit.point, Color.magenta);
             JetskiScript lSki = lHit.collider.gameObject.GetComponent<JetskiScript>();
@@ -97,8 +99,7 @@ public class ItemRocket : MonoBehaviour
         }
         else
         {
-            // A fixed 4 units per frame, not scaled by deltaTime.
-            transform.position = transform.position + transform.forward * pSpeed;
+            transform.position = transform.position + transform.forward * lStep;
         }
     }
 

@@ -204,9 +204,10 @@ public class JetskiAI : JetskiController {
                             // Aims 2 units ahead of the target along its heading.
                             tDirection = i.controller.transform.position + i.controller.transform.forward * 2f - transform.position;
                             tAngle = Vector3.Angle(transform.forward, tDirection.normalized);
-                            if (tAngle < 8f)
+                            if (tAngle < 8f) {
                                 equipItemRocket();
-                            else {
+                                break;
+                            } else {
                                 tDirection = i.controller.transform.position + i.controller.transform.forward * 2f - transform.position;
                                 Vector3 tPerpendicular = Vector3.Cross(tDirection, transform.forward);
 
@@ -244,9 +245,10 @@ public class JetskiAI : JetskiController {
                             tDirection = i.controller.transform.position + i.controller.transform.forward * 2f - transform.position;
                             tAngle = Vector3.Angle(transform.forward, tDirection.normalized);							
 							
-                            if (tAngle < 60f)				
+                            if (tAngle < 60f) {
 								flameThrower.Fire();
-							else {
+								break;
+							} else {
                                 tDirection = i.controller.transform.position + i.controller.transform.forward * 2f - transform.position;
                                 Vector3 tPerpendicular = Vector3.Cross(tDirection, transform.forward);
 

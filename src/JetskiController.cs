@@ -55,7 +55,7 @@ public class JetskiController: MonoBehaviour // class JetskiController start
 	internal float pPathRightOffset 				= 1; 										// limits to the either side on track for AI
 	internal float pPathLeftOffset 					= 1; 										// ~~~~~
 	internal float pPathOffsetPercentage 			= 0.5f; 									// reference to percentage target path location
-	internal int pWaypointsToPass		 			= Random.Range(0,5);						// skill level description: 0 = expert, 5 = rookie
+	internal int pWaypointsToPass		 			= 0;										// skill level description: 0 = expert, 5 = rookie
 	internal float pUpsideDownTime 					= 0;  										// check how long the player is turned upside down
 	internal float pGetStuckTime 					= 0;   										// check how long the player doesnt move
 	internal float pDriftTime 						= 4;   										// time spend drifting, for statistics
@@ -112,6 +112,7 @@ public class JetskiController: MonoBehaviour // class JetskiController start
 		pPrimaryFireDelay   	= Data.Shared["JetskiData"].d[pJetskiScript.jetskiType].d["ShootDelay"].f;
 		pPrimaryWeapon	    	= Data.Shared["JetskiData"].d[pJetskiScript.jetskiType].d["Weapon"].s;
 		pPrimaryWeaponSound 	= Data.Shared["JetskiData"].d[pJetskiScript.jetskiType].d["SFX"].s;
+		pWaypointsToPass		= Random.Range(0,5);
 		
 		// build AudioSources for player character
 		if(Data.kartPlayerOne == aControllerName || Data.kartPlayerTwo == aControllerName && GameData.splitScreen)

@@ -74,7 +74,7 @@ public class MouseLook : MonoBehaviour
 	{
 		rotationY = anAngle;
 		
-		transform.localEulerAngles = new Vector3(rotationY, transform.localEulerAngles.y, 0);
+		transform.localEulerAngles = new Vector3(-rotationY, transform.localEulerAngles.y, 0);
 	}
 	
 	void Start ()

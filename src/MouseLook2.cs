@@ -75,7 +75,7 @@ public class MouseLook2 : MonoBehaviour
 	{
 		rotationY = anAngle;
 		
-		transform.localEulerAngles = new Vector3(rotationY, transform.localEulerAngles.y, 0);
+		transform.localEulerAngles = new Vector3(-rotationY, transform.localEulerAngles.y, 0);
 	}
 	
 	void Start ()

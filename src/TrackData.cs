@@ -170,10 +170,10 @@ public static class TrackData
 		Object.Destroy(GameObject.Find("InvisibleWallAI"));
 
 		// store camera dummys
-		Transform pTrackDummies = GameObject.Find(Data.track+"Dummies_Prefab").transform;
+		GameObject pTrackDummies = GameObject.Find(Data.track+"Dummies_Prefab");
 		if(pTrackDummies != null)
 		{
-			foreach(Transform pTrash in pTrackDummies)
+			foreach(Transform pTrash in pTrackDummies.transform)
 			{
 				string pTransformName = pTrash.name;
 				// container

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class TrackManager 
+public class TrackManager : MonoBehaviour
 {
     void Start() 
     {

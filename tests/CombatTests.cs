@@ -86,7 +86,8 @@ public class CombatTests : GameTest
 			Race();
 			JetskiController lPlayer = Player, lRival = Rival(0);
 			Place(lPlayer, 0f);
-			Place(lRival, 5f);
+			// Beyond one frame's flight, short of where the bullet first shows.
+			Place(lRival, 8f);
 			int lHits = Medal(5);
 			Press("ForwardShootButton", true);
 			Tick();
@@ -116,6 +117,16 @@ public class CombatTests : GameTest
 	{
 		Race();
 		JetskiController lPlayer = Player;
+		// A rocket flies 200 units a second whatever the frame rate, here over open water.
+		Place(lPlayer, 0f);
+		lPlayer.equipItemRocket();
+		Transform lRocket = GameObject.Find("Rocket" + ItemManager.itemRocketCount).transform;
+		Engine.Tick(0.01f);
+		Vector3 lFrom = lRocket.position;
+		for (int i = 0; i < 20; i++) Engine.Tick(0.01f);
+		Assert.Equal(40f, Vector3.Distance(lFrom, lRocket.position), 1);
+		Object.DestroyImmediate(lRocket.gameObject);
+
 		// More than half the damage means the blast came within half its range of a rival that
 		// stood out of range of the spot the shot left from.
 		Assert.True(Shoot(lPlayer.equipItemRocket, Rival(0), 20f) > TrackData.WeaponDamageRockets / 2f);

@@ -73,6 +73,7 @@ public class RaceTests : GameTest
 		Assert.Equal(10f, lDynamic.rigidbody.mass);
 		Assert.Equal(1f, lDynamic.collider.material.dynamicFriction);
 
+		Assert.NotNull(Scripts.trackManager);
 		Assert.Same(GameObject.Find("LagoonItems"), ItemManager.itemHolder);
 		Transform lPickups = GameObject.Find("LagoonPickups").transform;
 		Assert.Equal(3, lPickups.childCount);
@@ -80,6 +81,17 @@ public class RaceTests : GameTest
 		Assert.NotNull(lPickups.Find("PickupRepair001").GetComponent<PickupRepair>());
 		Assert.Contains(GameObject.Find("Crate_Object"), TrackData.trackObjectList);
 		Assert.Equal(1, Playing("LagoonAmbient_SFX", true));
+	}
+
+	// Rule: a track whose scene has no camera dummies.
+	[Fact]
+	public void ATrackWithoutCameraDummiesStillSetsUp()
+	{
+		SceneBuilder.BuildLevel();
+		Object.DestroyImmediate(GameObject.Find("LagoonDummies_Prefab"));
+		Run(0.1f);
+		Assert.Equal(8, TrackData.jetskiList.Count);
+		Assert.Empty(TrackData.tvCameraList);
 	}
 
 	// Job 7
@@ -410,6 +422,31 @@ public class RaceTests : GameTest
 		lRival.pStateEquipSawTime = 5f;
 		Assert.Equal(-1f, RubberBand(lRival, 1, 240f));
 		Assert.Equal(1f, lRival.pAISpeed);
+	}
+
+	// Rule: the AI's rockets.
+	[Fact]
+	public void AIFiresOneRocketAtTheRivalInItsSightsAndSpendsItThoughAnotherRivalIsOutOfSight()
+	{
+		Race();
+		JetskiController[] lAll = TrackData.jetskiList.Select(j => j.controller).ToArray();
+		JetskiController[] lAI = lAll.Where(c => c.isAIController).ToArray();
+		JetskiController lShooter = lAI[2];
+		Place(lShooter, 20f);
+		Place(lAI[0], 35f);
+		Place(lAI[1], 35f);
+		lAI[1].transform.position += lAI[1].transform.right * 10f;
+		Step();
+		// Only the two rivals are ahead of the shooter; the rest stay a lap behind.
+		foreach (JetskiController c in lAll) c.laps = -1;
+		lShooter.laps = lAI[0].laps = lAI[1].laps = 0;
+		lShooter.items.Add("Rockets");
+		lShooter.itemsCount.Add(1);
+		lShooter.pItemUseDelay = 0f;
+		int lRockets = ItemManager.itemRocketCount;
+		Step();
+		Assert.Equal(lRockets + 1, ItemManager.itemRocketCount);
+		Assert.Empty(lShooter.items);
 	}
 
 	static float RubberBand(JetskiController aRival, int aLaps, float aDistance)
