@@ -47,8 +47,7 @@ public class GameData
 	public static void Start()
 	{
 		// Shared and World bundles are requested only when the scene is "Level".
-		bool flag = Data.scene == "Level";
-		if (flag)
+		if (Data.scene == "Level")
 		{
 			Data.requiredBundles.Add(new BundleEntry("Shared", "Shared"));
 			Data.requiredBundles.Add(new BundleEntry("World", "World"));
@@ -61,8 +60,7 @@ public class GameData
 		GameData.splitScreen = GameData.Globals["SplitScreen"].b;
 		GameData.verticalSplit = GameData.Globals["VerticalSplit"].b;
 		Scripts.medalsManager = new MedalsManager();
-		bool flag2 = Data.branding == "QuavaBex";
-		if (flag2)
+		if (Data.branding == "QuavaBex")
 		{
 			QuavaBex.Initialize();
 		}
@@ -91,32 +89,32 @@ public class GameData
 		{
 			GameData.unlockedCharacters.Add(dicEntry.s);
 		}
-		foreach (DicEntry dicEntry2 in GameData.Globals["UnlockedTracks"].l)
+		foreach (DicEntry dicEntry in GameData.Globals["UnlockedTracks"].l)
 		{
-			GameData.unlockedTracks.Add(dicEntry2.s);
+			GameData.unlockedTracks.Add(dicEntry.s);
 		}
-		foreach (DicEntry dicEntry3 in GameData.Globals["FinishedFirstTracks"].l)
+		foreach (DicEntry dicEntry in GameData.Globals["FinishedFirstTracks"].l)
 		{
-			GameData.finishedFirstTracks.Add(dicEntry3.s);
+			GameData.finishedFirstTracks.Add(dicEntry.s);
 		}
-		foreach (DicEntry dicEntry4 in GameData.Globals["SetTrackRecords"].l)
+		foreach (DicEntry dicEntry in GameData.Globals["SetTrackRecords"].l)
 		{
-			GameData.setTrackRecords.Add(dicEntry4.s);
+			GameData.setTrackRecords.Add(dicEntry.s);
 		}
 		GameData.newTracks = new List<string>();
-		foreach (DicEntry dicEntry5 in GameData.Globals["NewTracks"].l)
+		foreach (DicEntry dicEntry in GameData.Globals["NewTracks"].l)
 		{
-			GameData.newTracks.Add(dicEntry5.s);
+			GameData.newTracks.Add(dicEntry.s);
 		}
 		GameData.newCharacters = new List<string>();
-		foreach (DicEntry dicEntry6 in GameData.Globals["NewCharacters"].l)
+		foreach (DicEntry dicEntry in GameData.Globals["NewCharacters"].l)
 		{
-			GameData.newCharacters.Add(dicEntry6.s);
+			GameData.newCharacters.Add(dicEntry.s);
 		}
 		GameData.WonTracks = new List<string>();
-		foreach (DicEntry dicEntry7 in GameData.Globals["WonTracks"].l)
+		foreach (DicEntry dicEntry in GameData.Globals["WonTracks"].l)
 		{
-			GameData.WonTracks.Add(dicEntry7.s);
+			GameData.WonTracks.Add(dicEntry.s);
 		}
 		GameData.numPlays = GameData.Globals["NumPlays"].i;
 	}
@@ -136,34 +134,34 @@ public class GameData
 			GameData.Globals["UnlockedCharacters"].l.Add(new DicEntry(s));
 		}
 		GameData.Globals["UnlockedTracks"].l.Clear();
-		foreach (string s2 in GameData.unlockedTracks)
+		foreach (string s in GameData.unlockedTracks)
 		{
-			GameData.Globals["UnlockedTracks"].l.Add(new DicEntry(s2));
+			GameData.Globals["UnlockedTracks"].l.Add(new DicEntry(s));
 		}
 		GameData.Globals["FinishedFirstTracks"].l.Clear();
-		foreach (string s3 in GameData.finishedFirstTracks)
+		foreach (string s in GameData.finishedFirstTracks)
 		{
-			GameData.Globals["FinishedFirstTracks"].l.Add(new DicEntry(s3));
+			GameData.Globals["FinishedFirstTracks"].l.Add(new DicEntry(s));
 		}
 		GameData.Globals["SetTrackRecords"].l.Clear();
-		foreach (string s4 in GameData.setTrackRecords)
+		foreach (string s in GameData.setTrackRecords)
 		{
-			GameData.Globals["SetTrackRecords"].l.Add(new DicEntry(s4));
+			GameData.Globals["SetTrackRecords"].l.Add(new DicEntry(s));
 		}
 		GameData.Globals["NewTracks"].l.Clear();
-		foreach (string s5 in GameData.newTracks)
+		foreach (string s in GameData.newTracks)
 		{
-			GameData.Globals["NewTracks"].l.Add(new DicEntry(s5));
+			GameData.Globals["NewTracks"].l.Add(new DicEntry(s));
 		}
 		GameData.Globals["NewCharacters"].l.Clear();
-		foreach (string s6 in GameData.newCharacters)
+		foreach (string s in GameData.newCharacters)
 		{
-			GameData.Globals["NewCharacters"].l.Add(new DicEntry(s6));
+			GameData.Globals["NewCharacters"].l.Add(new DicEntry(s));
 		}
 		GameData.Globals["WonTracks"].l.Clear();
-		foreach (string s7 in GameData.WonTracks)
+		foreach (string s in GameData.WonTracks)
 		{
-			GameData.Globals["WonTracks"].l.Add(new DicEntry(s7));
+			GameData.Globals["WonTracks"].l.Add(new DicEntry(s));
 		}
 		// Medal progression, track records and finish positions are not written here.
 		GameData.Globals["NumPlays"].i = GameData.numPlays;
@@ -172,11 +170,10 @@ public class GameData
 	public static void DeactivateEasyJoystick()
 	{
 		// Touch joystick is never touched on PC.
-		bool flag = GameData.easyJoystick != null && Data.platform != "PC";
-		if (flag)
+		if (GameData.easyJoystick != null && Data.platform != "PC")
 		{
 			// Zero the stick before hiding it so no direction is left set while hidden.
-			GameData.easyJoystick.JoystickTouch = new Vector2(0f, 0f);
+			GameData.easyJoystick.JoystickTouch = Vector2.zero;
 			GameData.easyJoystick.enabled = false;
 			GameData.easyJoystick.enable = false;
 			GameData.easyJoystick.gameObject.SetActive(false);
@@ -186,13 +183,12 @@ public class GameData
 	public static void ActivateEasyJoystick()
 	{
 		// Unlike deactivation, this also requires the "Level" scene.
-		bool flag = GameData.easyJoystick != null && Data.platform != "PC" && Data.scene == "Level";
-		if (flag)
+		if (GameData.easyJoystick != null && Data.platform != "PC" && Data.scene == "Level")
 		{
 			GameData.easyJoystick.gameObject.SetActive(true);
 			GameData.easyJoystick.enabled = true;
 			GameData.easyJoystick.enable = true;
-			GameData.easyJoystick.JoystickTouch = new Vector2(0f, 0f);
+			GameData.easyJoystick.JoystickTouch = Vector2.zero;
 		}
 	}
 
@@ -202,15 +198,13 @@ public class GameData
 	/// </summary>
 	public static void OnApplicationPause(bool aPaused)
 	{
-		bool pAvoidStartUpPauseAndroid = GameData.pAvoidStartUpPauseAndroid;
-		if (pAvoidStartUpPauseAndroid)
+		if (GameData.pAvoidStartUpPauseAndroid)
 		{
 			GameData.pAvoidStartUpPauseAndroid = false;
 		}
 		else
 		{
-			bool flag = !aPaused;
-			if (flag)
+			if (!aPaused)
 			{
 				ChartBoostScript.Initialize();
 				ChartBoostScript.ShowInterstitial("StartFromDock");
