@@ -1,4 +1,4 @@
-// Combat on a running race: weapons, items, area damage, pickups, pads and props (jobs 11 to 20).
+// Combat on a running race: weapons, items, area damage, pickups, pads and props.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

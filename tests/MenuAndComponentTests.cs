@@ -1,4 +1,4 @@
-// The menus, saving, medals and the small scene components: one test per job, then the data rules.
+// The menus, saving, medals and the small scene components, then the data rules.
 using System;
 using System.Collections;
 using System.IO;
@@ -54,7 +54,7 @@ public class MenuAndComponentTests : GameTest
 		Assert.True(Quaternion.Angle(anExpected, anActual) < 0.1f, "expected " + anExpected.eulerAngles + ", got " + anActual.eulerAngles);
 	}
 
-	// Job 2, and the save round trip rule: progress written by one boot is what the next one reads.
+	// The save round trip rule: progress written by one boot is what the next one reads.
 	[Fact]
 	public void ChangedStarsAndUnlockedTrackAreSavedAndComeBackOnTheNextBoot()
 	{

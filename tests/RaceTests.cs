@@ -42,7 +42,6 @@ public class RaceTests : GameTest
 		return aParent.transform.Find(aPath).GetComponent<UILabel>().text;
 	}
 
-	// Job 6
 	[Fact]
 	public void TrackSetupFindsBothWaypointWidthsPutsEightRacersOnTheGridWithThePlayerLastAndPreparesTheTrack()
 	{
@@ -94,7 +93,6 @@ public class RaceTests : GameTest
 		Assert.Empty(TrackData.tvCameraList);
 	}
 
-	// Job 7
 	[Fact]
 	public void IntroCameraPlaysFirstThenTheCountdownShowsThreeTwoOneGoAndTheRaceStartsWithMusic()
 	{
@@ -127,7 +125,6 @@ public class RaceTests : GameTest
 		Assert.True(Data.pausingAllowed);
 	}
 
-	// Job 8
 	[Fact]
 	public void JoystickThrottleSteeringAndDriftDriveThePlayerAfloatWithinTheCorneringAndOffTrackLimits()
 	{
@@ -162,7 +159,6 @@ public class RaceTests : GameTest
 		Assert.InRange(lPlayer.transform.position.y, -1f, 1f);
 	}
 
-	// Job 9
 	[Fact]
 	public void AIJetskisDriveLapsOnTheirOwn()
 	{
@@ -178,7 +174,6 @@ public class RaceTests : GameTest
 			Assert.True(lJetski.controller.laps >= 2, lJetski.controller.controllerName + " laps " + lJetski.controller.laps);
 	}
 
-	// Job 10
 	[Fact]
 	public void CrossingTheLineAfterTheLastLapInFirstPlaceShowsFinishedCountsTheFirstMedalAndEndsTheRace()
 	{
@@ -292,7 +287,6 @@ public class RaceTests : GameTest
 		Assert.False(Scripts.interfacePanel.playerElement[0].finished.activeSelf);
 	}
 
-	// Job 21
 	[Fact]
 	public void ThrottleHeldWhileStuckForOverTwoSecondsPutsThePlayerBackOnTheTrackFacingTheRaceWayAtRest()
 	{
@@ -315,7 +309,6 @@ public class RaceTests : GameTest
 		Assert.InRange(lPlayer.pTargetProgression, 0.02f, 0.1f);
 	}
 
-	// Job 22
 	[Fact]
 	public void HudShowsLapsPlaceTimeHealthItemsFinalLapHitAndWrongWayAndHidesThePlayerWhileDown()
 	{
@@ -459,7 +452,6 @@ public class RaceTests : GameTest
 		return aRival.pRubberbandHandicap;
 	}
 
-	// Job 23
 	[Fact]
 	public void SplitScreenGivesTwoHalfScreenCamerasPlayerTwoTheLastStartAndItsSlotAndCatchUpToTheTrailingPlayer()
 	{
@@ -547,7 +539,6 @@ public class RaceTests : GameTest
 		Assert.Equal(0f, CatchUp(lOne, 50f, 8));
 	}
 
-	// Job 24
 	[Fact]
 	public void ChaseCameraFollowsBehindLooksBackShowsTheHitShakesShowsTheResultsAndTakesANewTarget()
 	{
@@ -587,7 +578,6 @@ public class RaceTests : GameTest
 		Assert.Same(GameObject.Find("JetskiGary"), lCamera.target);
 	}
 
-	// Job 26
 	[Fact]
 	public void WaterQualityGivesTheTilesTheSimpleOrTheSharedMaterialWithReflectionOffOrOn()
 	{
