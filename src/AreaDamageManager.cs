@@ -28,16 +28,16 @@ public static class AreaDamageManager {
 				float distance = Vector3.Distance(trackObject.transform.position, aSpawnPosition);
 				if (distance < aRange)
 				{
-					float methodDamage = aDamage * (1 - (distance / aRange));
+					float damage = aDamage * (1 - (distance / aRange));
 					if (trackObject.GetComponent<TrackObject>()!=null){
-						trackObject.GetComponent<TrackObject>().Hit(methodDamage);
+						trackObject.GetComponent<TrackObject>().Hit(damage);
 					}
 				}
 			}
 		}
 		
 		float amount;
-		float distance2;
+		float cameraDistance;
 		// Shake reaches three times the damage range: with aRange 10, a camera 15 away gets half
 		// the base amount. One branding value uses a smaller base.
 		float distanceRange = aRange * 3;
@@ -46,12 +46,12 @@ public static class AreaDamageManager {
 			shakeAmount = 0.2f;
 		}
 		foreach (GameObject cam in CameraManager.cameraList){
-			distance2 = Vector3.Distance(aSpawnPosition, cam.transform.position);
-			if (distance2 > distanceRange){
+			cameraDistance = Vector3.Distance(aSpawnPosition, cam.transform.position);
+			if (cameraDistance > distanceRange){
 				
 			}
 			else{
-				amount = Mathf.Max(0f, 1 - (distance2 / distanceRange));
+				amount = Mathf.Max(0f, 1 - (cameraDistance / distanceRange));
 				// Every listed camera must carry a CameraScript.
 				cam.GetComponent<CameraScript>().ShakeCamera(amount * shakeAmount);
 			}
@@ -77,19 +77,19 @@ public static class AreaDamageManager {
 		}
 		
 		float amount;
-		float distance2;
+		float cameraDistance;
 		float distanceRange = aRange * 3;
 		float shakeAmount = 0.32f;
 		if (Data.branding == "QuavaBex"){
 			shakeAmount = 0.2f;
 		}
 		foreach (GameObject cam in CameraManager.cameraList){
-			distance2 = Vector3.Distance(aSpawnPosition, cam.transform.position);
-			if (distance2 > distanceRange){
+			cameraDistance = Vector3.Distance(aSpawnPosition, cam.transform.position);
+			if (cameraDistance > distanceRange){
 				
 			}
 			else{
-				amount = Mathf.Max(0f, 1 - (distance2 / distanceRange));
+				amount = Mathf.Max(0f, 1 - (cameraDistance / distanceRange));
 				cam.GetComponent<CameraScript>().ShakeCamera(amount * shakeAmount);
 			}
 		}

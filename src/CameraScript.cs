@@ -44,10 +44,10 @@ public class CameraScript : MonoBehaviour{
 		gameObject.camera.enabled = false;
 	}
 	
-	public void Initialize(int anAmount) {
-		gameObject.name = "Camera" + anAmount;
+	public void Initialize(int anIndex) {
+		gameObject.name = "Camera" + anIndex;
 		// Without split screen, only the first camera stays active.
-		if (anAmount > 1 && !GameData.splitScreen) {
+		if (anIndex > 1 && !GameData.splitScreen) {
 			gameObject.SetActive(false);
 		}
 		//disable interface in player cam
@@ -136,7 +136,7 @@ public class CameraScript : MonoBehaviour{
 					TrackData.introCameraList[pIntroCameraIndex].transform.gameObject.GetComponent<Animator>().enabled = true;
 					transform.parent = TrackData.introCameraList[pIntroCameraIndex].transform;
 					transform.localPosition = Vector3.zero;
-					transform.localRotation = Quaternion.Euler(new Vector3(0,0,0));
+					transform.localRotation = Quaternion.identity;
 					
 					// Each intro camera plays for introCameraAnimationDuration and switches about
 					// five frames early. After the last one, the state moves to COUNTDOWN and the

@@ -118,12 +118,12 @@ public class ItemBarrel : MonoBehaviour
         // Layer mask 16 keeps only layer 4 for the ground probe; on a miss lHit.point stays at
         // zero, so the height is measured from the origin.
         Physics.Raycast(lRay, out lHit, 200, 16);
-        Vector3 SouceHeight = transform.position + Vector3.up;
+        Vector3 SourceHeight = transform.position + Vector3.up;
 
         // Buoyancy falls 5 per unit of height above the surface. Example: a reference point 0.4
         // above the water gives 5 - 2 = 3; at 1 unit or more it gives 0 or less, and gravity
         // applies instead.
-        pFloatForceFactor = 5.0f - ((SouceHeight.y - lHit.point.y) / 1.0f) * 5.0f;
+        pFloatForceFactor = 5.0f - ((SourceHeight.y - lHit.point.y) / 1.0f) * 5.0f;
 
         //Float
         if (pFloatForceFactor > 0)

@@ -15,7 +15,7 @@ public class ItemBullet : MonoBehaviour
     public void Initialize(Vector3 aSpawnPosition, Vector3 aDirection, string anOriginController)
     {
         pRoot = transform.gameObject;
-        // Layer 13 is set before the raycast; it is set again at 265.
+        // Layer 13 is set before the raycast; it is set again below.
         pRoot.layer = 13;
 
         // Spawns 1.35 steps ahead (about 8.8 units at 50 frames a second), while the first hit

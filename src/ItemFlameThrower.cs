@@ -32,7 +32,7 @@ public class ItemFlameThrower : MonoBehaviour
         pFlameThrowerPS = Loader.LoadGameObject("Shared", "Effects/FlameThrower_PS");
         pFlameThrowerPS.transform.parent = aParent.transform;
         pFlameThrowerPS.transform.localPosition = Vector3.zero;
-        pFlameThrowerPS.transform.localRotation = Quaternion.Euler(0.0f, 0.0f, 0.0f); ;
+        pFlameThrowerPS.transform.localRotation = Quaternion.identity;
 
         ParticleSystem[] PS = pFlameThrowerPS.GetComponentsInChildren<ParticleSystem>();
         foreach (ParticleSystem particleSys in PS)
@@ -61,10 +61,10 @@ public class ItemFlameThrower : MonoBehaviour
                     // slightly toward where the target is heading.
                     Vector3 vKartestAhead = skiScript.controller.transform.position + skiScript.controller.transform.forward * 2.0f - transform.position;
 
-                    float f1 = Vector3.Angle(transform.forward, vKartestAhead.normalized);
+                    float angle = Vector3.Angle(transform.forward, vKartestAhead.normalized);
 
                     // The cone half-angle is 10 degrees.
-                    if (f1 < 10.0f)
+                    if (angle < 10.0f)
                     {
                         skiScript.controller.hitGeneric(TrackData.WeaponDamageFlameThrower);
                     }

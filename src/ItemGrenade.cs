@@ -40,7 +40,7 @@ public class ItemGrenade : MonoBehaviour
         Vector3 lForward = aRigidBody.gameObject.transform.forward;
         // Launch velocity is the firing body's velocity plus 60 to 79 units along its forward
         // (Random.Range with ints excludes 80) plus 17 up; pSpeed is not used for this.
-        Vector3 lTemp = lForward * (float)Random.Range(60, 80) + new Vector3(0, 17, 0);
+        Vector3 lTemp = lForward * Random.Range(60, 80) + new Vector3(0, 17, 0);
         Vector3 lProjectileInertia = (aRigidBody.velocity + lTemp);
         pRigidBody.AddForce(lProjectileInertia, ForceMode.VelocityChange);
 

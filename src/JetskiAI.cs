@@ -84,7 +84,7 @@ public class JetskiAI : JetskiController {
         float tAngle = -(Vector3.Cross(tTargetDirection, transform.forward).y * Time.deltaTime);
 
         CalculateSpeed();
-        inputHorAxis = Mathf.Clamp(tAngle, -20f, 20f); ;
+        inputHorAxis = Mathf.Clamp(tAngle, -20f, 20f);
         inputVerAxis = pAISpeed;
         inputDrift = 0f;
 

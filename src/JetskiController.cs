@@ -15,8 +15,8 @@ public class JetskiController: MonoBehaviour // class JetskiController start
 	public string controllerName 			   		= "NotSet";									// player notebook name	
 	public int racePosition 					   	= -1;										// current race position
 	public float health 						    = 100;										//
-	public System.Collections.Generic.List<string> items		= new System.Collections.Generic.List<string>();			// items list
-	public System.Collections.Generic.List<int> itemsCount		= new System.Collections.Generic.List<int>();			// items count list
+	public List<string> items		= new List<string>();			// items list
+	public List<int> itemsCount		= new List<int>();			// items count list
 	internal float inputHorAxis						= 0;										// steering wheel value
 	internal float inputVerAxis						= 0;										// accelerator pedal, brakes
 	internal float inputDrift						= 0;										// drift buttons
@@ -108,7 +108,7 @@ public class JetskiController: MonoBehaviour // class JetskiController start
 		
 		// Initialize Controller Name and player input is used..
 		controllerName 		    = Data.Shared["Vehicles"].d[aControllerName].d["Name"].s;
-		pJetskiScript	    	= gameObject.transform.gameObject.GetComponent<JetskiScript>();
+		pJetskiScript	    	= GetComponent<JetskiScript>();
 		pPrimaryFireDelay   	= Data.Shared["JetskiData"].d[pJetskiScript.jetskiType].d["ShootDelay"].f;
 		pPrimaryWeapon	    	= Data.Shared["JetskiData"].d[pJetskiScript.jetskiType].d["Weapon"].s;
 		pPrimaryWeaponSound 	= Data.Shared["JetskiData"].d[pJetskiScript.jetskiType].d["SFX"].s;
@@ -700,7 +700,7 @@ public class JetskiController: MonoBehaviour // class JetskiController start
 		PlayItemSFX("Weapons/RPGShot"+Random.Range(1,4));
 	}
 	
-	// equip item stiker launcher method call
+	// equip item striker launcher method call
 	public void equipItemStrikerLauncher()
 	{
 		// No escape from this one
@@ -879,7 +879,7 @@ public class JetskiController: MonoBehaviour // class JetskiController start
 		{
 			pSpeechDelay = 1+Random.Range(0f, 1f);
 			pSpeechDelay = 0.3f;
-			Scripts.audioManager.PlaySFX3D(anAudioSource, this.transform.gameObject);
+			Scripts.audioManager.PlaySFX3D(anAudioSource, gameObject);
 		}else{
 			Scripts.audioManager.PlaySFX(anAudioSource);			
 		}
@@ -895,7 +895,7 @@ public class JetskiController: MonoBehaviour // class JetskiController start
 	{			
 		if(isAIController)
 		{
-			Scripts.audioManager.PlaySFX3D(anAudioSource, this.transform.gameObject);
+			Scripts.audioManager.PlaySFX3D(anAudioSource, gameObject);
 		}else{
 			Scripts.audioManager.PlaySFX(anAudioSource);			
 		}		
@@ -905,7 +905,7 @@ public class JetskiController: MonoBehaviour // class JetskiController start
 	private void PlayItemSFX(string anAudioSource)
 	{
 		if(Scripts.levelScript.levelState == LevelScript.gameState.FINISHED){ return; }
-		Scripts.audioManager.PlaySFX3D(anAudioSource, this.transform.gameObject);	
+		Scripts.audioManager.PlaySFX3D(anAudioSource, gameObject);	
 	}
 	
 	// update engine drive sound with animation
@@ -978,18 +978,18 @@ public class JetskiController: MonoBehaviour // class JetskiController start
 	// hit pick up item module
 	public void hitPickupItem()
 	{
-		string aExtenssion = string.Empty;
+		string aExtension = string.Empty;
 		// not for AI, not for finished racers
 		if(!isAIController && !isFinished)
-		{ Scripts.medalsManager.UpdateMedal(4, 1); aExtenssion = "Player"; }
+		{ Scripts.medalsManager.UpdateMedal(4, 1); aExtension = "Player"; }
 		pGotFirstPickupCrate = true;
 		
 		// select standard PickupItem for players, extention is nothing
 		if(items.Count == 3){ return; }
 		// Pickup tables are keyed by race position, with a "Player" prefix for human racers, so
 		// each position must have an entry in both tables.
-		int aListCount = Data.Shared[aExtenssion+"PickupItem"].d[racePosition.ToString()].d["Items"].l.Count;
-		var aItemName = Data.Shared[aExtenssion+"PickupItem"].d[racePosition.ToString()].d["Items"].l[Random.Range(0, aListCount)].s;
+		int aListCount = Data.Shared[aExtension+"PickupItem"].d[racePosition.ToString()].d["Items"].l.Count;
+		var aItemName = Data.Shared[aExtension+"PickupItem"].d[racePosition.ToString()].d["Items"].l[Random.Range(0, aListCount)].s;
 		// New items go to the front, and itemsCount is inserted at the same index so both lists
 		// stay aligned.
 		items.Insert(0, aItemName);
@@ -1225,7 +1225,7 @@ public class JetskiController: MonoBehaviour // class JetskiController start
   			Debug.DrawLine (nearestPoint + new Vector3(0, 3, 0), hit.point, Color.yellow, 1000);
         	return hit.point;
   		}
-		  return new Vector3(nearestPoint.x, nearestPoint.y, nearestPoint.z);
+		  return nearestPoint;
 	}
 
     // slow Timer for getting kart back on its feet and reset level to avoid upside down state not sending respawn signal

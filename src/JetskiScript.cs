@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Linq;
 
 [RequireComponent(typeof(Rigidbody))]
 [RequireComponent(typeof(CapsuleCollider))]
@@ -533,7 +532,7 @@ public class JetskiScript : MonoBehaviour
 
     private void FloatOnWater()
     {
-        Vector3 pos = transform.position + new Vector3(0f, 1f, 0f);
+        Vector3 pos = transform.position + Vector3.up;
         // Buoyancy depth factor, measured one unit above the pivot against the last surface hit.
         // With the pivot at the surface the difference is 1 and the factor is 0. With the pivot
         // 0.4 below the surface the difference is 0.6 and the factor is 2. Positive means
@@ -685,7 +684,7 @@ public class JetskiScript : MonoBehaviour
         RaycastHit hit;
         // The ray starts 100 above and covers 200, so surfaces within ±100 are found. A miss
         // returns height 0.
-        if (Physics.Raycast(ray, out hit, 200.0f, (int)waterLayers))
+        if (Physics.Raycast(ray, out hit, 200.0f, waterLayers))
             return hit.point.y;
         return 0.0f;
     }
@@ -875,7 +874,7 @@ public class JetskiScript : MonoBehaviour
                 character.GetComponent<MeshFilter>().sharedMesh = forwardPose;
             }
             // Reset every frame for AI, after the static mesh swap.
-            character.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
+            character.transform.localRotation = Quaternion.identity;
         }
 
     }

@@ -23,16 +23,15 @@ public class OVRUtils
     /// </summary>
     public void Blit(RenderTexture source, RenderTexture dest, Material m, bool flip)
     {
-        Material mat = m;
         RenderTexture.active = dest;
         // Every pass samples source through the global _MainTex.
         source.SetGlobalShaderProperty("_MainTex");
         GL.PushMatrix();
         // LoadOrtho maps 0..1 to the whole target, so the unit quad covers it.
         GL.LoadOrtho();
-        for (int i = 0; i < mat.passCount; i++)
+        for (int i = 0; i < m.passCount; i++)
         {
-            mat.SetPass(i);
+            m.SetPass(i);
             DrawQuad(flip);
         }
         GL.PopMatrix();

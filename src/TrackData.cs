@@ -173,30 +173,30 @@ public static class TrackData
 		GameObject pTrackDummies = GameObject.Find(Data.track+"Dummies_Prefab");
 		if(pTrackDummies != null)
 		{
-			foreach(Transform pTrash in pTrackDummies.transform)
+			foreach(Transform pDummy in pTrackDummies.transform)
 			{
-				string pTransformName = pTrash.name;
+				string pTransformName = pDummy.name;
 				// container
 				if(pTransformName.Contains("CameraAnimation"))
 				{
 					// set animation disabled
-					pTrash.gameObject.GetComponent<Animator>().enabled = false;
+					pDummy.gameObject.GetComponent<Animator>().enabled = false;
 					// get time it takes for full camera animation finish
 					introCameraAnimationDuration = 2.5f;
 					
 					// store cameras
-					introCameraList.Add(pTrash.gameObject);
+					introCameraList.Add(pDummy.gameObject);
 				}
 				if(pTransformName.Contains("CameraTV"))
 				{
 					// store dummies
 					if(pTransformName.Contains("Dummy"))
 					{
-						tvCameraDummyList.Add(pTrash.gameObject);
+						tvCameraDummyList.Add(pDummy.gameObject);
 					}
 					else
 					{
-						tvCameraList.Add(pTrash.gameObject);
+						tvCameraList.Add(pDummy.gameObject);
 					}
 				}
 			}
@@ -204,27 +204,27 @@ public static class TrackData
 
 		// look for other special stuff
 		GameObject[] pSceneObjects = GameObject.FindObjectsOfType(typeof(GameObject)) as GameObject[];
-		foreach(GameObject pTrash in pSceneObjects)
+		foreach(GameObject pSceneObject in pSceneObjects)
 		{
-			if(pTrash.name.Contains("Vent_"))
+			if(pSceneObject.name.Contains("Vent_"))
 			{
 				GameObject pNewObject = Loader.LoadGameObject("Shared", "Effects/Vent_Prefab");
-				pNewObject.AddComponent<ItemVent>().Initialize(pTrash.transform.position);
+				pNewObject.AddComponent<ItemVent>().Initialize(pSceneObject.transform.position);
 			}
 
-			if(pTrash.name.Contains("Turbo"))
+			if(pSceneObject.name.Contains("Turbo"))
 			{
-				pTrash.AddComponent<TextureScrollScript>();
+				pSceneObject.AddComponent<TextureScrollScript>();
 			}
 
-			if(pTrash.name.Contains("_Object"))
+			if(pSceneObject.name.Contains("_Object"))
 			{
-				TrackObject pTrackObject = pTrash.GetComponent<TrackObject>();
+				TrackObject pTrackObject = pSceneObject.GetComponent<TrackObject>();
 				// Objects named "_Object" without a TrackObject component are skipped.
 				if(pTrackObject != null)
 				{
 					pTrackObject.Initialize();
-					trackObjectList.Add(pTrash);
+					trackObjectList.Add(pSceneObject);
 				}
 			}
 		}

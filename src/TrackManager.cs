@@ -104,7 +104,7 @@ public class TrackManager : MonoBehaviour
 			aCar = GameData.jetskiPlayerTwo;
 
 		GameObject pPrefab = Loader.LoadGameObject("Shared", "Jetskis/"+aCar+"_Prefab");
-		pPrefab.transform.position = new Vector3(0,0,0);
+		pPrefab.transform.position = Vector3.zero;
 		
 		// add rigidbody
 		pPrefab.AddComponent<Rigidbody>().mass = 2000;
@@ -167,22 +167,22 @@ public class TrackManager : MonoBehaviour
 		Transform pTrack = GameObject.Find(Data.track+"_Prefab").transform;
 		if(pTrack != null)
 		{
-			foreach(Transform pTrash in pTrack)
+			foreach(Transform pChild in pTrack)
 			{
-				string pTransformName = pTrash.name;
+				string pTransformName = pChild.name;
 				// container
 				if(pTransformName.Contains("Dynamic"))
 				{
-					pTrash.gameObject.AddComponent<BoxCollider>();
-					pTrash.gameObject.AddComponent<Rigidbody>();
-					pTrash.gameObject.rigidbody.mass = 10;
-					pTrash.gameObject.rigidbody.angularDrag = 10;
+					pChild.gameObject.AddComponent<BoxCollider>();
+					pChild.gameObject.AddComponent<Rigidbody>();
+					pChild.gameObject.rigidbody.mass = 10;
+					pChild.gameObject.rigidbody.angularDrag = 10;
 
-					pTrash.gameObject.rigidbody.interpolation = RigidbodyInterpolation.Interpolate;
-					pTrash.gameObject.rigidbody.collisionDetectionMode = CollisionDetectionMode.Continuous;
+					pChild.gameObject.rigidbody.interpolation = RigidbodyInterpolation.Interpolate;
+					pChild.gameObject.rigidbody.collisionDetectionMode = CollisionDetectionMode.Continuous;
 					
 					// apply script for physical material
-					pTrash.gameObject.AddComponent<ApplyFriction>();
+					pChild.gameObject.AddComponent<ApplyFriction>();
 				}
 			}
 		}

@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class markSection
 {
-	public markSection()
-	{
-	}
-
 	public int groundType;
 
 	public float intensity;
